@@ -1,4 +1,3 @@
-using DrawTools;
 using GalaSoft.MvvmLight.Messaging;
 using System;
 using System.Collections.Generic;
@@ -1153,7 +1152,7 @@ namespace PCB_Client
                         string ss = string.Empty;//区域文字
                         switch (item.Type)
                         {
-                            case (int)BTN_STATE.Rect:
+                            case (int)RegionType.Rect:
                                 // Region labels are positioned in control pixels with a fixed 90
                                 // by 40 box. The box flips left near the right edge, and goes
                                 // below the rectangle when there is no room above it.
@@ -1172,7 +1171,7 @@ namespace PCB_Client
                                 gs.DrawRectangle(new System.Drawing.Pen(System.Drawing.Brushes.Black, 1.0f),
                                     (float)(item.XList[0] * fx), (float)(item.YList[0] * fy), (float)((item.XList[1] - item.XList[0]) * fx), (float)((item.YList[1] - item.YList[0]) * fy));
                                 break;
-                            case (int)BTN_STATE.Point:
+                            case (int)RegionType.Point:
                                 double tmpx = item.XList[0] * fx;
                                 double tmpy = item.YList[0] * fy;
                                 // The marker radius is 5 image pixels scaled to the control. For

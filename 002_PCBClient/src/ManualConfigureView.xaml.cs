@@ -4,8 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using System.Net.NetworkInformation;
-using PCB_Client.Models;
-using PCB_Client.UsrHelper;
 
 namespace PCB_Client
 {

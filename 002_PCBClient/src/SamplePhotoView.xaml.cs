@@ -185,8 +185,8 @@ namespace PCB_Client
             // removed in place.
             for (int i = drawingCanvas.graphicsList.Count - 1; i > -1; i--)
             {
-                GraphicsBase graphics = drawingCanvas.graphicsList[i];
-                if (graphics.GetGraphicsType() == GraphicsBase.GraphicsTypes.TEXTBLOCK)
+                GraphicsBase graphics = (GraphicsBase)drawingCanvas.graphicsList[i];
+                if (graphics.GetGraphicsType() == GraphicsBase.GraphicsTypes.Text)
                 {
                     GraphicsTextBlock text = graphics as GraphicsTextBlock;
                     if (text.RelateId == relateId)

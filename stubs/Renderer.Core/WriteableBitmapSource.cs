@@ -1,0 +1,80 @@
+// Stand-in for the outside Renderer.Core video renderer: draws planar YUV 4:2:0 frames into a
+// WriteableBitmap.
+using System;
+using System.Windows;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+
+namespace Renderer.Core
+{
+    public class WriteableBitmapSource : IDisposable
+    {
+        WriteableBitmap _bitmap;
+        byte[] _rgb;
+        int _width;
+        int _height;
+
+        public ImageSource ImageSource
+        {
+            get { return _bitmap; }
+        }
+
+        /// <summary>
+        /// Makes the bitmap; call it on the thread that shows the picture.
+        /// </summary>
+        public bool SetupSurface(int width, int height, FrameFormat format)
+        {
+            if (width <= 0 || height <= 0)
+            {
+                return false;
+            }
+            _width = width;
+            _height = height;
+            _rgb = new byte[width * height * 3];
+            _bitmap = new WriteableBitmap(width, height, 96, 96, PixelFormats.Rgb24, null);
+            return true;
+        }
+
+        /// <summary>
+        /// Converts one frame (full-size Y, quarter-size U and V) to RGB and copies it into the bitmap
+        /// on the bitmap's own thread.
+        /// </summary>
+        public void Render(byte[] y, byte[] u, byte[] v)
+        {
+            WriteableBitmap bitmap = _bitmap;
+            if (null == bitmap)
+            {
+                return;
+            }
+            int halfWidth = (_width + 1) / 2;
+            for (int row = 0; row < _height; row++)
+            {
+                for (int col = 0; col < _width; col++)
+                {
+                    int c = (row / 2) * halfWidth + col / 2;
+                    double yy = y[row * _width + col];
+                    double uu = u[c] - 128;
+                    double vv = v[c] - 128;
+                    int i = (row * _width + col) * 3;
+                    _rgb[i] = Clamp(yy + 1.402 * vv);
+                    _rgb[i + 1] = Clamp(yy - 0.344 * uu - 0.714 * vv);
+                    _rgb[i + 2] = Clamp(yy + 1.772 * uu);
+                }
+            }
+            bitmap.Dispatcher.Invoke(new Action(() =>
+            {
+                bitmap.WritePixels(new Int32Rect(0, 0, _width, _height), _rgb, _width * 3, 0);
+            }));
+        }
+
+        static byte Clamp(double value)
+        {
+            return (byte)Math.Max(0, Math.Min(255, value));
+        }
+
+        public void Dispose()
+        {
+            _bitmap = null;
+        }
+    }
+}

@@ -13,7 +13,7 @@ namespace PCB_Client
     public partial class ConfigurationView : UserControl
     {
         /// <summary>
-        /// The layout is an empty grid, so this only loads the XAML.
+        /// The layout hosts the configuration views in tabs, so this only loads the XAML.
         /// </summary>
         public ConfigurationView()
         {

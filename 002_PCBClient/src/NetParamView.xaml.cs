@@ -145,7 +145,7 @@ namespace PCB_Client
             {
                 urlTxt.Text = info.m_serverip.ToString();
                 subnetTxt.Text = info.m_servermask.ToString();
-                serialTxt.Text = info.m_version.pStrBSPVer;
+                serialTxt.Text = info.m_serial;
                 versionTxt.Text = info.m_version.pStrAPPVer;
                 timeTxt.Text = info.m_version.pStrAPPBuildTime.ToString();
             }
@@ -474,7 +474,7 @@ namespace PCB_Client
                         {
                             urlTxt.Text = info.m_serverip.ToString();
                             subnetTxt.Text = info.m_servermask.ToString();
-                            serialTxt.Text = info.m_version.pStrBSPVer;
+                            serialTxt.Text = info.m_serial;
                             versionTxt.Text = info.m_version.pStrAPPVer;
                             timeTxt.Text = info.m_version.pStrAPPBuildTime.ToString();
                         }

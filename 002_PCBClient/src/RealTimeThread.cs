@@ -470,6 +470,7 @@ namespace PCB_Client
                                 if (d3dSource.SetupSurface(irFrameWidth, irFrameHeight, Renderer.Core.FrameFormat.RGB24))
                                 {
                                     Messenger.Default.Send<System.Windows.Media.ImageSource>(d3dSource.ImageSource, NotificationMsg.ImageSourceEvent);
+                                    IrImageCreationEvent?.Invoke(d3dSource.ImageSource);
 
                                     isSetupSurface = true;
                                 }
@@ -496,6 +497,7 @@ namespace PCB_Client
                                 if (result)
                                 {
                                     Messenger.Default.Send<System.Windows.Media.ImageSource>(wbSource.ImageSource, NotificationMsg.ImageSourceEvent);
+                                    IrImageCreationEvent?.Invoke(wbSource.ImageSource);
                                     isSetupSurface = true;
                                 }
                             }

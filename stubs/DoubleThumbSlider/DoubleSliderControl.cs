@@ -31,6 +31,9 @@ namespace DoubleThumbSlider
 
         readonly Slider _lowerSlider = new Slider();
         readonly Slider _upperSlider = new Slider();
+        // Set while the thumbs follow the values, so a thumb clamped to the range does not write
+        // the clamped number back.
+        bool _syncing;
 
         public DoubleSliderControl()
         {
@@ -38,10 +41,20 @@ namespace DoubleThumbSlider
             Children.Add(_lowerSlider);
             Children.Add(_upperSlider);
             OnRangeChanged(this, new DependencyPropertyChangedEventArgs());
-            _lowerSlider.Value = LowerValue;
-            _upperSlider.Value = UpperValue;
-            _lowerSlider.ValueChanged += (s, e) => LowerValue = Math.Min(e.NewValue, UpperValue - IntervalValue);
-            _upperSlider.ValueChanged += (s, e) => UpperValue = Math.Max(e.NewValue, LowerValue + IntervalValue);
+            _lowerSlider.ValueChanged += (s, e) =>
+            {
+                if (!_syncing)
+                {
+                    LowerValue = Math.Min(e.NewValue, UpperValue - IntervalValue);
+                }
+            };
+            _upperSlider.ValueChanged += (s, e) =>
+            {
+                if (!_syncing)
+                {
+                    UpperValue = Math.Max(e.NewValue, LowerValue + IntervalValue);
+                }
+            };
         }
 
         public double Minimum
@@ -86,18 +99,27 @@ namespace DoubleThumbSlider
         static void OnRangeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             DoubleSliderControl control = (DoubleSliderControl)d;
+            control._syncing = true;
             foreach (RangeBase slider in new RangeBase[] { control._lowerSlider, control._upperSlider })
             {
                 slider.Minimum = control.Minimum;
                 slider.Maximum = control.Maximum;
             }
+            control.SyncThumbs();
+        }
+
+        void SyncThumbs()
+        {
+            _syncing = true;
+            _lowerSlider.Value = LowerValue;
+            _upperSlider.Value = UpperValue;
+            _syncing = false;
         }
 
         static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             DoubleSliderControl control = (DoubleSliderControl)d;
-            control._lowerSlider.Value = control.LowerValue;
-            control._upperSlider.Value = control.UpperValue;
+            control.SyncThumbs();
             control.RaiseEvent(new RoutedEventArgs(ValueChangedEvent, control));
         }
     }

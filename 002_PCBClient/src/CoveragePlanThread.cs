@@ -245,6 +245,7 @@ namespace PCB_Client
                         Monitor.Enter(setLock, ref retA);
                         // Bytes to MB, matching the units of space and totalspace.
                         temp = GetDirectoryLength(dirPath) / 1024.0 / 1024.0;//计算已使用过的大小
+                        totalspace = GetHardDiskSpace(dirPath.Substring(0, 1).ToUpper()) * 1024;
                     }
                     finally
                     {
@@ -302,7 +303,7 @@ namespace PCB_Client
 
 
                 // With no configured path, the first non-C drive whose free MB exceeds space gets
-                // a Pictures folder at its root. totalspace is set only on this branch.
+                // a Pictures folder at its root. totalspace follows dirPath's drive in ThreadProc.
                 if (string.IsNullOrEmpty(path))
                 {
                     string[] drivelist = Directory.GetLogicalDrives();
@@ -315,7 +316,6 @@ namespace PCB_Client
                         if (size > space && !drive.Equals("C"))
                         {
                             path = item + "Pictures";
-                            totalspace = GetHardDiskSpace(drive) * 1024;
                             break;
                         }
                     }

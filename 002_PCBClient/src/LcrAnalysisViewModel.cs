@@ -1913,7 +1913,7 @@ namespace PCB_Client
             // Scale from display pixels to raw sensor pixels, computed as _imgWidth / _rawWidth.
             // For example, a 640-wide display over a 320-wide sensor gives 2, so display x 100
             // reads raw column 50 before the fusion offset is subtracted.
-            double kImg2Raw = _imgWidth / _rawWidth;
+            double kImg2Raw = (double)_imgWidth / _rawWidth;
             // The starting values mean a region whose samples are all skipped keeps MaxTemp at
             // -200. The labels test MaxTemp < -100 and show "----" in that case.
             float maxTemp = -200;
@@ -1921,6 +1921,7 @@ namespace PCB_Client
             float avgTemp = 0;
             int maxPos = -1;
             int minPos = -1;
+            int count = 0;
 
             for (int i = 0; i < AreaPoints.Count; i++)
             {
@@ -1956,10 +1957,10 @@ namespace PCB_Client
                     minPos = i;
                 }
                 avgTemp += tempList[i];
+                count++;
             }
-            // The sum is divided by the full sample count, and skipped samples are still counted
-            // in that length.
-            avgTemp = avgTemp / tempList.Length;
+            // The sum is divided by the samples summed; none gives 0.
+            avgTemp = avgTemp / Math.Max(count, 1);
 
             //区域详细信息
             areaInfo.MaxTemp = maxTemp;
@@ -2748,7 +2749,7 @@ namespace PCB_Client
             }
             // Display-to-raw scale, using the same rule as GetAreaTemperatureInfo, so the hover
             // readout and the area statistics sample the same raw pixel.
-            double scalW = _imgWidth / _rawWidth;
+            double scalW = (double)_imgWidth / _rawWidth;
             if (x >= 0 && x < _imgWidth && y >= 0 && y < _imgHeight)
             {
                 ushort xPos = (ushort)(x / scalW - _irOffsetX );
@@ -2759,10 +2760,10 @@ namespace PCB_Client
                 }
                     ushort yPos = (ushort)(y / scalW );
                 int index = yPos * _rawWidth + xPos;
-                // This rejects an index beyond (_rawWidth - 1) * (_rawHeight - 1) or beyond the
+                // This rejects an index beyond _rawWidth * _rawHeight - 1 or beyond the
                 // buffer. Values below -100 are shown as "----", the same convention the area
                 // labels use.
-                if(index > (_rawWidth - 1) * (_rawHeight - 1) || index >= afTemp.Length)
+                if(index > _rawWidth * _rawHeight - 1 || index >= afTemp.Length)
                 {
                     TempPoint = "----";
                     return;

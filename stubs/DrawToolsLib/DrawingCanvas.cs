@@ -145,6 +145,12 @@ namespace DrawToolsLib
             {
                 graphicsList.Remove(rectangle);
             }
+            // A finished shape returns the canvas to the pointer, as the views reset the toolbar
+            // on button up; it waits until the button-up handlers have seen the drawing tool.
+            if (created != null)
+            {
+                Dispatcher.BeginInvoke(new Action(() => Tool = ToolType.Pointer));
+            }
             created = null;
             dragged = null;
             if (IsMouseCaptured)

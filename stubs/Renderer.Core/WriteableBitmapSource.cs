@@ -10,7 +10,6 @@ namespace Renderer.Core
     public class WriteableBitmapSource : IDisposable
     {
         WriteableBitmap _bitmap;
-        byte[] _rgb;
         int _width;
         int _height;
 
@@ -30,14 +29,13 @@ namespace Renderer.Core
             }
             _width = width;
             _height = height;
-            _rgb = new byte[width * height * 3];
             _bitmap = new WriteableBitmap(width, height, 96, 96, PixelFormats.Rgb24, null);
             return true;
         }
 
         /// <summary>
-        /// Converts one frame (full-size Y, quarter-size U and V) to RGB and copies it into the bitmap
-        /// on the bitmap's own thread.
+        /// Converts one frame (full-size Y, quarter-size U and V) to RGB and posts it to the bitmap's
+        /// own thread, so the caller never waits for that thread.
         /// </summary>
         public void Render(byte[] y, byte[] u, byte[] v)
         {
@@ -46,6 +44,9 @@ namespace Renderer.Core
             {
                 return;
             }
+            byte[] rgb = new byte[_width * _height * 3];
+            int width = _width;
+            int height = _height;
             int halfWidth = (_width + 1) / 2;
             for (int row = 0; row < _height; row++)
             {
@@ -56,14 +57,14 @@ namespace Renderer.Core
                     double uu = u[c] - 128;
                     double vv = v[c] - 128;
                     int i = (row * _width + col) * 3;
-                    _rgb[i] = Clamp(yy + 1.402 * vv);
-                    _rgb[i + 1] = Clamp(yy - 0.344 * uu - 0.714 * vv);
-                    _rgb[i + 2] = Clamp(yy + 1.772 * uu);
+                    rgb[i] = Clamp(yy + 1.402 * vv);
+                    rgb[i + 1] = Clamp(yy - 0.344 * uu - 0.714 * vv);
+                    rgb[i + 2] = Clamp(yy + 1.772 * uu);
                 }
             }
-            bitmap.Dispatcher.Invoke(new Action(() =>
+            bitmap.Dispatcher.BeginInvoke(new Action(() =>
             {
-                bitmap.WritePixels(new Int32Rect(0, 0, _width, _height), _rgb, _width * 3, 0);
+                bitmap.WritePixels(new Int32Rect(0, 0, width, height), rgb, width * 3, 0);
             }));
         }
 

@@ -44,19 +44,19 @@ namespace Renderer.Core
             {
                 return;
             }
-            byte[] rgb = new byte[_width * _height * 3];
             int width = _width;
             int height = _height;
-            int halfWidth = (_width + 1) / 2;
-            for (int row = 0; row < _height; row++)
+            byte[] rgb = new byte[width * height * 3];
+            int halfWidth = (width + 1) / 2;
+            for (int row = 0; row < height; row++)
             {
-                for (int col = 0; col < _width; col++)
+                for (int col = 0; col < width; col++)
                 {
                     int c = (row / 2) * halfWidth + col / 2;
-                    double yy = y[row * _width + col];
+                    double yy = y[row * width + col];
                     double uu = u[c] - 128;
                     double vv = v[c] - 128;
-                    int i = (row * _width + col) * 3;
+                    int i = (row * width + col) * 3;
                     rgb[i] = Clamp(yy + 1.402 * vv);
                     rgb[i + 1] = Clamp(yy - 0.344 * uu - 0.714 * vv);
                     rgb[i + 2] = Clamp(yy + 1.772 * uu);

@@ -673,6 +673,7 @@ namespace PCB_Client
             GalaSoft.MvvmLight.Messaging.Messenger.Default.Register<object>(this, NotificationMsg.RestartDevice, OnRestartDeviceEvent);
 
             _thread.IrImageCreationEvent += OnIrImageCreationEvent;
+            _thread.IrImageSourceUpdatedEvent += OnIrImageSourceUpdatedEvent;
             // A 50 ms interval gives the hold-to-repeat rate of 20 steps per second for the fusion
             // offsets.
             _keyTimer.Interval = TimeSpan.FromMilliseconds(50);
@@ -693,6 +694,7 @@ namespace PCB_Client
             GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister<object>(this, NotificationMsg.AutoTempSpan);
             GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister<object>(this, NotificationMsg.RestartDevice);
             _thread.IrImageCreationEvent -= OnIrImageCreationEvent;
+            _thread.IrImageSourceUpdatedEvent -= OnIrImageSourceUpdatedEvent;
             base.Cleanup();
         }
         #endregion

@@ -160,6 +160,9 @@ namespace PCB_Client
         public delegate void IrImageCreationDelegate(System.Windows.Media.ImageSource img);
         //图像设置事件
         public event IrImageCreationDelegate IrImageCreationEvent;
+        public delegate void IrImageSourceUpdatedDelegate();
+        //图像更新事件
+        public event IrImageSourceUpdatedDelegate IrImageSourceUpdatedEvent;
 
 
         /// <summary>
@@ -560,6 +563,10 @@ namespace PCB_Client
                     }
                     catch (System.Exception)
                     {
+                    }
+                    if (isSetupSurface)
+                    {
+                        IrImageSourceUpdatedEvent?.Invoke();
                     }
                 }
             }

@@ -73,8 +73,6 @@ namespace PCB_Client
                 lastZoomParam.CenterY = this.VisibleLightGrid.Height / 2.0;
                 lastZoomParam.Zoom = 1.0;
             }
-            // Mark the event handled so SelectionChanged does not bubble to outer selectors.
-            e.Handled = true;
         }
 
         /// <summary>

@@ -179,7 +179,7 @@ namespace PCB_Client
                          select new { path = f, fi = new FileInfo(f) };
                         
                 var fis = from fit in fs
-                          where fit.fi.CreationTime > start && fit.fi.CreationTime < end
+                          where fit.fi.CreationTime >= start && fit.fi.CreationTime < end
                           select fit.fi;
                 
                 int count;
@@ -190,7 +190,10 @@ namespace PCB_Client
                 {
                     Console.WriteLine("Count = {0}", fis.Count());
                     foreach (var file in fis)
-                        File.Delete(file.FullName);
+                    {
+                        try { File.Delete(file.FullName); }
+                        catch (Exception) { } // a locked file stays; the rest are still deleted
+                    }
                 }
                 //遍历文件夹
                 DirectoryInfo[] folders = folder.GetDirectories();
@@ -269,7 +272,7 @@ namespace PCB_Client
                         // The day bounds are built from the oldest file's date, so one pass
                         // removes at most that one day.
                         DateTime end = new DateTime(begin.Year, begin.Month, begin.Day, 0, 0, 0);
-                        DateTime start = new DateTime(begin.Year, begin.Month, begin.Day, 23, 59, 59);
+                        DateTime start = new DateTime(begin.Year, begin.Month, begin.Day).AddDays(1);
                         deleteFiles(end, start, dirPath);	//删除				
                     }
                     coverTimer.Restart();

@@ -781,10 +781,9 @@ namespace PCB_Client
 							_deviceVM.Device.YDistance = yDis;
 
 							var emityStr = info.Element("Emissivity").Value;
-							// The 0.95 start value does not survive a failed parse, because
-							// TryParse then sets emity to 0.
+							// An empty or unparsable value falls back to 0.95.
 							double emity = 0.95d;
-							double.TryParse(emityStr, out emity);
+							if (!double.TryParse(emityStr, out emity)) emity = 0.95d;
 							_irparam.Emissivity = emity;
 
 							var gainStr = info.Element("GainFactor").Value;

@@ -254,7 +254,9 @@ namespace PCB_Client
                     else
                     {
                         //全局温度的上下边界进行判断
-                        if (value < SLA_V.Minimum)
+                        // A positive number below the bound may still grow as digits follow, so only
+                        // a negative one is undone here; the TargetUpdated handlers clamp the rest.
+                        if (value < SLA_V.Minimum && value < 0)
                         {
                             sectorL.Text = sectorL.Text.Remove(offset, rec[0].AddedLength);
                             sectorL.Select(offset, 0);
@@ -327,7 +329,7 @@ namespace PCB_Client
         {
 
             // Same checks as lowerText_TextChanged over Minimum + IntervalValue to Maximum; with
-            // 0, 100 and 5 that is 5 to 100, so a first "1" typed into an empty box is removed.
+            // 0, 100 and 5 that is 5 to 100, and a first "1" stays so that "10" can be typed.
             TextBox sectorU = sender as TextBox;
 
             TextChange[] rec = new TextChange[e.Changes.Count];
@@ -355,7 +357,7 @@ namespace PCB_Client
                             sectorU.Select(offset, 0);
                             return;
                         }
-                        else if (value < SLA_V.Minimum + SLA_V.IntervalValue)
+                        else if (value < SLA_V.Minimum + SLA_V.IntervalValue && value < 0)
                         {
                             sectorU.Text = sectorU.Text.Remove(offset, rec[0].AddedLength);
                             sectorU.Select(offset, 0);

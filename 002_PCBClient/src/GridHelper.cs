@@ -34,17 +34,17 @@ namespace PCB_Client
             Grid grid = d as Grid;
             if ((bool)e.OldValue)
             {
-                grid.Loaded -= new RoutedEventHandler((s, arg) =>
-                {
-                    
-                });
+                grid.Loaded -= ax;
             }
             if ((bool)e.NewValue)
             {
-                // Wrapping waits until Loaded, when the children from markup exist.
-                grid.Loaded += new RoutedEventHandler((s, arg) =>
+                // Wrapping waits until Loaded, when the children from markup exist. The one
+                // handler kept in ax serves every grid, so that it can be removed again.
+                grid.Loaded += ax = ax ?? new RoutedEventHandler((s, arg) =>
                 {
-                    var col =grid.Children;
+                    // Only once: a grid is loaded again each time it is shown.
+                    ((Grid)s).Loaded -= ax;
+                    var col = ((Grid)s).Children;
                     int count = col.Count;
 
                     for (int i = 0; i < count; i++)
@@ -68,9 +68,9 @@ namespace PCB_Client
 
                         // Removing and inserting at the same index keeps the child count and the
                         // order the same, so the loop bound stays valid.
-                        grid.Children.RemoveAt(i);
+                        col.RemoveAt(i);
                         border.Child = child;
-                        grid.Children.Insert(i, border);
+                        col.Insert(i, border);
                     }
                 });
             }

@@ -76,8 +76,9 @@ namespace PCB_Client
             if (e.LeftButton == MouseButtonState.Pressed && this._mousedragflg == true)
             {
                 // DragMove is valid only while the left button is held, which the check above
-                // ensures.
+                // ensures. It returns once the button is released, which the grid may not see.
                 DragMove();
+                this._mousedragflg = false;
             }
         }
 

@@ -156,8 +156,9 @@ namespace NetworkApplication
 
         #region  XP系统设置IP地址,无法设置IPV6
         /// <summary>
-        /// Applies the arrays to every Win32_NetworkAdapterConfiguration instance without picking
-        /// one adapter, because on XP no IPv6 address is available to match on.
+        /// Applies the arrays to the Win32_NetworkAdapterConfiguration instance whose address list
+        /// holds the adapter's first IPv4 address (ip[0]), because on XP no IPv6 address is
+        /// available to match on.
         /// </summary>
         public static void SetIPAddressIPV4(string[] ip,string[] submask, string[] getway, string[] dns)
         {
@@ -165,6 +166,10 @@ namespace NetworkApplication
             ManagementObjectCollection moc = wmi.GetInstances();
             foreach (ManagementObject mo in moc)
             {
+                if (!(bool)mo["IPEnabled"] || !((string[])mo["IPAddress"]).Contains(ip[0]))//确保IPV4 一致
+                {
+                    continue;
+                }
                 // EnableStatic replaces the whole address list, which is why callers pass the old
                 // addresses plus the new one.
                 if (ip != null && submask != null)

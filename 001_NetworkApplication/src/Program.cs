@@ -149,6 +149,7 @@ namespace NetworkApplication
             }
             catch (Exception ex)
             {
+                Console.WriteLine("增加2网段IP地址失败："+ex.Message);
             }
         }
         #endregion
@@ -358,6 +359,7 @@ namespace NetworkApplication
             }
             catch (Exception ex)
             {
+                Console.WriteLine("增加2网段IP地址失败："+ex.Message);
             }
         }
 

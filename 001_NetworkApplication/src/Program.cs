@@ -261,6 +261,7 @@ namespace NetworkApplication
                             {
                                 networkinfoList.Add(info);
                             }
+                            rk.Close();
                         }
 
                         #endregion
@@ -538,6 +539,7 @@ namespace NetworkApplication
                             {
                                 networkinfoList.Add(info);
                             }
+                            rk.Close();
                         }
 
                         #endregion

@@ -172,10 +172,7 @@ namespace TemperatureScaleLib
                 }
                 else if (dMin > this.Maximum)//脚标不能超过最高温度
                 {
-                    // Above the range the left lower marker takes LeftMaximum's value rather than
-                    // Maximum, so it lands on the upper marker's position only when LeftMaximum
-                    // itself is inside the range.
-                    dMin = this.LeftMaximum;
+                    dMin = this.Maximum;
                 }
 
                 // Maps a temperature to a canvas Y coordinate with the top of the bar as the
@@ -260,7 +257,7 @@ namespace TemperatureScaleLib
             }
             else if (dMin > this.Maximum)
             {
-                dMin = this.LeftMaximum;
+                dMin = this.Maximum;
             }
             dPostion = (1 - (dMin - this.Minimum) / dRange) * bgHeight + bgTop;
             Canvas.SetTop(LeftMinGrid, dPostion - LeftMinGrid.Height / 2);
@@ -381,9 +378,7 @@ namespace TemperatureScaleLib
             }
             else if (dMinLeft > temperatureScaleObject.Maximum)
             {
-                // As in Loaded, an over-range left lower marker falls back to LeftMaximum,
-                // unclamped.
-                dMinLeft = temperatureScaleObject.LeftMaximum;
+                dMinLeft = temperatureScaleObject.Maximum;
             }
             dPostion = (1 - (dMinLeft - dMin) / dRange) * temperatureScaleObject.bgRect.Height + Canvas.GetTop(temperatureScaleObject.bgRect);
             Canvas.SetTop(temperatureScaleObject.LeftMinGrid, dPostion - temperatureScaleObject.LeftMinGrid.Height / 2);
@@ -447,8 +442,6 @@ namespace TemperatureScaleLib
             }
             else if (dMinLeft > dMax)
             {
-                // Here the over-range left lower marker clamps to the new Maximum, unlike the
-                // Minimum, Loaded and SizeChanged paths.
                 dMinLeft = dMax;
             }
             dPostion = (1 - (dMinLeft - temperatureScaleObject.Minimum) / dRange) * temperatureScaleObject.bgRect.Height + Canvas.GetTop(temperatureScaleObject.bgRect);
@@ -545,8 +538,7 @@ namespace TemperatureScaleLib
             }
             else if (dLMin > temperatureScaleObject.Maximum)
             {
-                // An over-range value takes LeftMaximum's current value, not Maximum's.
-                dLMin = temperatureScaleObject.LeftMaximum;
+                dLMin = temperatureScaleObject.Maximum;
             }
 
             double dRange = temperatureScaleObject.Maximum - temperatureScaleObject.Minimum;

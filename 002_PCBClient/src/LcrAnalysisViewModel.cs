@@ -1725,14 +1725,23 @@ namespace PCB_Client
             try
             {
                 byte[] imageData = new byte[_imgWidth * _imgHeight * 3];
+                GCHandle hImageData = GCHandle.Alloc(imageData, GCHandleType.Pinned);
                 
                 SDK_EXT_IMG extImg = new SDK_EXT_IMG();
                 extImg.usWidth = _imgWidth;
                 extImg.usHeight = _imgHeight;
                 extImg.usStride = (ushort)(_imgWidth * 3);
-                extImg.pucData = Marshal.UnsafeAddrOfPinnedArrayElement(imageData, 0);
+                extImg.pucData = hImageData.AddrOfPinnedObject();
                 
-                int ret = IrAnalysisSDK.IR_SDK_NewImage(_lffHandle, ref extImg);
+                int ret;
+                try
+                {
+                    ret = IrAnalysisSDK.IR_SDK_NewImage(_lffHandle, ref extImg);
+                }
+                finally
+                {
+                    hImageData.Free();
+                }
                 if (ret == 0)
                 {
                     return imageData;
@@ -2336,7 +2345,7 @@ namespace PCB_Client
                 return false;
             }
             System.Windows.Media.Imaging.FormatConvertedBitmap newFormatedBitmapSource = null;
-            IntPtr pData = IntPtr.Zero;
+            GCHandle hImageData = new GCHandle();
             try
             {
                 System.Windows.Media.Imaging.BitmapSource image = new System.Windows.Media.Imaging.BitmapImage(new Uri(@"Image\watermark.png", UriKind.Relative));
@@ -2357,7 +2366,7 @@ namespace PCB_Client
                 int width = newFormatedBitmapSource.PixelWidth;
                 byte[] imageData = new byte[width * height * 3];
                 newFormatedBitmapSource.CopyPixels(imageData, width * 3, 0);
-                pData = Marshal.UnsafeAddrOfPinnedArrayElement(imageData, 0);
+                hImageData = GCHandle.Alloc(imageData, GCHandleType.Pinned);
             }
             catch (System.Exception)
             {
@@ -2367,7 +2376,7 @@ namespace PCB_Client
             extImg.usWidth = (ushort)newFormatedBitmapSource.PixelWidth;
             extImg.usHeight = (ushort)newFormatedBitmapSource.PixelHeight;
             extImg.usStride = (ushort)(newFormatedBitmapSource.PixelWidth * 3);
-            extImg.pucData = pData;
+            extImg.pucData = hImageData.AddrOfPinnedObject();
             int len = Marshal.SizeOf(typeof(SDK_EXT_IMG));
             IntPtr pSdkExtImg = Marshal.AllocHGlobal(len);
             Marshal.StructureToPtr(extImg, pSdkExtImg, false);
@@ -2376,7 +2385,15 @@ namespace PCB_Client
             sdkData.pvData = pSdkExtImg;
             IntPtr pSdkData = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(SDK_DATA)));
             Marshal.StructureToPtr(sdkData, pSdkData, false);
-            int ret = IrAnalysisSDK.IR_SDK_DataOption(_lffHandle, ref sdkData, 1);
+            int ret;
+            try
+            {
+                ret = IrAnalysisSDK.IR_SDK_DataOption(_lffHandle, ref sdkData, 1);
+            }
+            finally
+            {
+                hImageData.Free();
+            }
             bool isOk = false;
             if(ret == 0)
             {
@@ -2479,6 +2496,7 @@ namespace PCB_Client
             }
             SDK_MEASURE measure = new SDK_MEASURE();
             measure.uiNum = (uint)AreaList.Count;
+            GCHandle hObjects = new GCHandle();
             if (AreaList.Count > 0)
             {
                 SDK_PSTOBJECT[] pstObjectList = new SDK_PSTOBJECT[AreaList.Count];
@@ -2524,7 +2542,8 @@ namespace PCB_Client
                     byte[] curBytes2 = StructToBytes(pstObjectList[i]);
                     Array.Copy(curBytes2, 0, szByte, i * len, curBytes2.Length);
                 }
-                measure.pstObject = Marshal.UnsafeAddrOfPinnedArrayElement(szByte, 0);
+                hObjects = GCHandle.Alloc(szByte, GCHandleType.Pinned);
+                measure.pstObject = hObjects.AddrOfPinnedObject();
             }
             else
             {
@@ -2537,7 +2556,17 @@ namespace PCB_Client
             sdkData.pvData = pMeasure;
             IntPtr pSdkData = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(SDK_DATA)));
             Marshal.StructureToPtr(sdkData, pSdkData, false);
-            int ret = IrAnalysisSDK.IR_SDK_DataOption(_lffHandle, ref sdkData, 1);
+            try
+            {
+                int ret = IrAnalysisSDK.IR_SDK_DataOption(_lffHandle, ref sdkData, 1);
+            }
+            finally
+            {
+                if (hObjects.IsAllocated)
+                {
+                    hObjects.Free();
+                }
+            }
             Marshal.FreeHGlobal(pSdkData);
             Marshal.FreeHGlobal(pMeasure);
       }

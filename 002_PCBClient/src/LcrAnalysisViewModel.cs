@@ -1764,14 +1764,21 @@ namespace PCB_Client
             {
                 // Reserve the back buffer for updates.
                 ImageSource.Lock();
-                // Update the WriteableBitmap.
-                ImageSource.WritePixels(
-                    new Int32Rect(0, 0, ImageSource.PixelWidth, ImageSource.PixelHeight),
-                    imagedata,
-                    ImageSource.BackBufferStride,
-                    0);
-                // Release the back buffer and make it available for display.
-                ImageSource.Unlock();
+                try
+                {
+                    // Update the WriteableBitmap. The rows of imagedata are packed, with no
+                    // padding.
+                    ImageSource.WritePixels(
+                        new Int32Rect(0, 0, ImageSource.PixelWidth, ImageSource.PixelHeight),
+                        imagedata,
+                        ImageSource.PixelWidth * 3,
+                        0);
+                }
+                finally
+                {
+                    // Release the back buffer and make it available for display.
+                    ImageSource.Unlock();
+                }
             }
             catch (System.Exception)
             {

@@ -209,7 +209,7 @@ namespace PCB_Client
             get
             {
                 return _saveCommand ??
-                    (_saveCommand = new RelayCommand(OnSaveCommandExecute));
+                    (_saveCommand = new RelayCommand(() => OnSaveCommandExecute()));
             }
         }
 
@@ -345,14 +345,16 @@ namespace PCB_Client
             }
         }
 
-        private void OnSaveCommandExecute()
+        private bool OnSaveCommandExecute()
         {
             try
             {
                 int ret = IrAnalysisSDK.IR_SDK_Write(_lffHandle, _fileName);
+                return ret == 0;
             }
             catch (Exception)
             {
+                return false;
             }
         }
 
@@ -2740,7 +2742,14 @@ namespace PCB_Client
             SetExtImageInfo(visual);
             SetMeasureInfo();
             SetSamplePhotoData();
-            OnSaveCommandExecute();
+            if (!OnSaveCommandExecute())
+            {
+                if(App.Culture.Equals("en-US"))
+                    MessageBoxX.Error("Failed to save sample picture.");
+                else
+                    MessageBoxX.Error("保存样本图片失败");
+                return;
+            }
             FileInfo fi = new FileInfo(_fileName);
             PicInfo.CreationTime = fi.CreationTime;
             PicInfo.LastWriteTime = fi.LastWriteTime;

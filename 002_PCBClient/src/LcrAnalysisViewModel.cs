@@ -1604,6 +1604,8 @@ namespace PCB_Client
                         top = _rawHeight;
                         right = 0;
                         bottom = 0;
+                        areaInfo.XList.Clear();
+                        areaInfo.YList.Clear();
                         for (int j = 0; j < points.Length; j++)
                         {
                             if ((points[j].X) > right)
@@ -1622,7 +1624,7 @@ namespace PCB_Client
                             {
                                 top = points[j].Y;
                             }
-                            // The polygon vertices are appended back into XList and YList.
+                            // XList and YList are refilled with the polygon vertices.
                             areaInfo.XList.Add(points[j].X);
                             areaInfo.YList.Add(points[j].Y);
                         }
@@ -2433,8 +2435,9 @@ namespace PCB_Client
         }
 
         /// <summary>
-        /// Adds the shapes stored in the file to AreaList. Only spots and boxes carry geometry; any
-        /// other kind is added with a name and position but no coordinates.
+        /// Adds the shapes stored in the file to AreaList. Spots and boxes use the SDK's own
+        /// layouts; lines, ellipses and polygons are read back as SetMeasureInfo writes them, and
+        /// any other kind, having no coordinates to draw, is skipped.
         /// </summary>
         private void GetMeasureInfo()
         {
@@ -2479,6 +2482,18 @@ namespace PCB_Client
                                 areaInfo.YList.Add((double)(box.usY + box.usHeight));
                                 break;
                             case SDK_SHAPE_TYPE.SDK_SHAPEID_OTHERS:
+                                ushort[] others = new ushort[16];
+                                Buffer.BlockCopy(pstObject.stockData.abData, 0, others, 0, 32);
+                                if ((others[0] != 0 && others[0] != 2 && others[0] != 3) || others[1] < 2 || others[1] > 7)
+                                {
+                                    continue;
+                                }
+                                areaInfo.Type = others[0];
+                                for (int j = 0; j < others[1]; j++)
+                                {
+                                    areaInfo.XList.Add(others[2 + j * 2]);
+                                    areaInfo.YList.Add(others[3 + j * 2]);
+                                }
                                 break;
                             default:
                                 break;
@@ -2493,9 +2508,9 @@ namespace PCB_Client
         }
 
         /// <summary>
-        /// Writes AreaList into the handle's measurement block. Only spots and boxes get
-        /// coordinates; lines, ellipses and polygons are written as the "others" kind with their
-        /// name and label position only.
+        /// Writes AreaList into the handle's measurement block. Lines, ellipses and polygons are
+        /// written as the "others" kind: in 16-bit values, the area type, the point count and up
+        /// to 7 x/y pairs, so a polygon keeps only its first 7 vertices.
         /// </summary>
         private void SetMeasureInfo()
         {
@@ -2516,8 +2531,8 @@ namespace PCB_Client
                 {
                     RegionViewModel areaInfo = AreaList[i];
                     pstObjectList[i].stockData = new SDK_OTHERS();
-                    // Each shape's data sits in a fixed 32-byte field that the spot or box struct
-                    // is copied into.
+                    // Each shape's data sits in a fixed 32-byte field that the spot or box struct,
+                    // or the values of any other shape, are copied into.
                     pstObjectList[i].stockData.abData = new byte[32];
                     switch (areaInfo.Type)
                     {
@@ -2543,6 +2558,15 @@ namespace PCB_Client
                             break;
                         default:
                             pstObjectList[i].enType = SDK_SHAPE_TYPE.SDK_SHAPEID_OTHERS;
+                            ushort[] others = new ushort[16];
+                            others[0] = (ushort)areaInfo.Type;
+                            others[1] = (ushort)Math.Min(areaInfo.XList.Count, 7);
+                            for (int j = 0; j < others[1]; j++)
+                            {
+                                others[2 + j * 2] = (ushort)areaInfo.XList[j];
+                                others[3 + j * 2] = (ushort)areaInfo.YList[j];
+                            }
+                            Buffer.BlockCopy(others, 0, pstObjectList[i].stockData.abData, 0, 32);
                             break;
                     }
                     pstObjectList[i].stLabel.acName = areaInfo.Name;

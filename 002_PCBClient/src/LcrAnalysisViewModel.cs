@@ -558,10 +558,10 @@ namespace PCB_Client
                         }
                         myLine.MarkerPosX = nameX + nameWidth / 2;
                         myLine.MarkerPosY = nameY + nameHeight / 2;
-                        areaInfo.XList.Add(left);
-                        areaInfo.YList.Add(top);
-                        areaInfo.XList.Add(right);
-                        areaInfo.YList.Add(bottom);
+                        areaInfo.XList.Add(myLine.Start.X);
+                        areaInfo.YList.Add(myLine.Start.Y);
+                        areaInfo.XList.Add(myLine.End.X);
+                        areaInfo.YList.Add(myLine.End.Y);
                         break;
                     case GraphicsBase.GraphicsTypes.myRectangle:
                         GraphicsRectangle myRectangle = graphicsBase as GraphicsRectangle;
@@ -924,10 +924,10 @@ namespace PCB_Client
                                     {
                                         NameY = myLine.Start.Y < myLine.End.Y ? myLine.Start.Y + 2 : myLine.End.Y + 2;
                                     }
-                                    regionInfo.XList.Add(left);
-                                    regionInfo.XList.Add(right);
-                                    regionInfo.YList.Add(top);
-                                    regionInfo.YList.Add(bottom);
+                                    regionInfo.XList.Add(myLine.Start.X);
+                                    regionInfo.XList.Add(myLine.End.X);
+                                    regionInfo.YList.Add(myLine.Start.Y);
+                                    regionInfo.YList.Add(myLine.End.Y);
                                     break;
                                 case GraphicsBase.GraphicsTypes.myRectangle:
                                     GraphicsRectangle myRectangle = graphics as GraphicsRectangle;

@@ -241,8 +241,9 @@ namespace PCB_Client
                 return;
             }
 
-            string user = "888888";
-            string psw = "888888";
+            XElement deviceInformation = XElement.Load(AppDomain.CurrentDomain.BaseDirectory + "ConfigureFile\\ConfigureFile.xml").Element("DeviceInformation");
+            string user = deviceInformation.Element("UserName").Value;
+            string psw = deviceInformation.Element("Password").Value;
             string m_sername = "video server";
             string m = "";
             // 3000 is used as the port unless the device reported a nonzero port of its own. The
@@ -368,6 +369,9 @@ namespace PCB_Client
                     if (!MessageBoxX.Question("是否升级设备")) return;
                 }
 
+                XElement deviceInformation = XElement.Load(AppDomain.CurrentDomain.BaseDirectory + "ConfigureFile\\ConfigureFile.xml").Element("DeviceInformation");
+                string user = deviceInformation.Element("UserName").Value;
+                string psw = deviceInformation.Element("Password").Value;
                 //新开窗口
                 if (App.Culture.Equals("en-US"))
                 {
@@ -386,7 +390,7 @@ namespace PCB_Client
                     IntPtr MainProcessFinishHandel = MelvanoIrHelper.CreateEvent(IntPtr.Zero, false, false, null);
 
                     //调用升级设备接口
-                    IntPtr intPtr = MelvanoIrHelper.VSNET_ClientUpdateStart(info.m_serverip, "888888", "888888", dlg.FileName, MainProcessFinishHandel, 3000, string.Empty);
+                    IntPtr intPtr = MelvanoIrHelper.VSNET_ClientUpdateStart(info.m_serverip, user, psw, dlg.FileName, MainProcessFinishHandel, 3000, string.Empty);
                     // A zero handle means the update did not start. In that case no result is
                     // posted and no message is sent, so the wait window stays open.
                     if (intPtr != IntPtr.Zero)

@@ -79,6 +79,7 @@ namespace PCB_Client
             int ret = MelvanoIrHelper.VSNET_ClientMessageOpen(deviceName, servIP, userName, psw, servPort);
             if (ret > 0)
             {
+                MelvanoIrHelper.VSNET_ClientMessageClose(ret);
                 if (App.Culture.Equals("en-US"))
                     MessageBoxX.Info("The device can be connected.");
                 else
@@ -160,6 +161,7 @@ namespace PCB_Client
             int ret = MelvanoIrHelper.VSNET_ClientMessageOpen(deviceName, servIP, userName, psw, servPort);
             if (ret > 0)
             {
+                MelvanoIrHelper.VSNET_ClientMessageClose(ret);
                 device.Name = deviceName;
                 device.Url = this.urlTxt.Text;
                 device.Port = servPort;

@@ -276,6 +276,8 @@ namespace PCB_Client
                 }
                 return;
             }
+            if (ret > 0)
+                MelvanoIrHelper.VSNET_ClientMessageClose(ret);
             if (App.Culture.Equals("en-US"))
             {
                 if (!MessageBoxX.Question("After successful configuration of network parameters, it is necessary to restart the device immediately to take effect. Is it modified?")) return;

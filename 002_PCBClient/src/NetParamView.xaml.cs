@@ -91,8 +91,8 @@ namespace PCB_Client
                 // The total size is read here but never used. Only the free space is shown.
                 double nhardSpace = GetHardDiskSpace(driverName);
                 double nfreespace = GetHardDiskFreeSpace(driverName);
-                // -1 means no drive matched the letter, and in that case the previous free-space
-                // text is left as it is.
+                // -1 means no ready drive matched the letter, and in that case the previous
+                // free-space text is left as it is.
                 if (nfreespace != -1)
                 {
                     this.freespaceTextBox.Text = nfreespace.ToString("F2");
@@ -708,8 +708,8 @@ namespace PCB_Client
         //获得某磁盘的空间情况
         private double GetHardDiskSpace(string str_HardDiskName)
         {
-            // -1 is returned when no drive has that letter. Otherwise the result is in gigabytes,
-            // where 1 G is 1024³ bytes.
+            // -1 is returned when no ready drive has that letter. Otherwise the result is in
+            // gigabytes, where 1 G is 1024³ bytes.
             double totalSize = -1;
 
             // DriveInfo.Name has the form "D:\", so the letter is padded to match it exactly. The
@@ -720,7 +720,7 @@ namespace PCB_Client
 
             foreach (System.IO.DriveInfo drive in drives)
             {
-                if (drive.Name == str_HardDiskName)
+                if (drive.Name == str_HardDiskName && drive.IsReady)
                 {
                     totalSize = (drive.TotalSize * 1.0) / (1024 * 1024 * 1024);//磁盘的总大小 
                     break;
@@ -742,10 +742,11 @@ namespace PCB_Client
             System.IO.DriveInfo[] drives = System.IO.DriveInfo.GetDrives();
             foreach (System.IO.DriveInfo drive in drives)
             {
-                if (drive.Name == str_HardDiskName)
+                if (drive.Name == str_HardDiskName && drive.IsReady)
                 {
                     // Free space is converted to gigabytes. For example, 5368709120 bytes divided
-                    // by 1073741824 is 5.00. TotalFreeSpace throws for a drive that is not ready.
+                    // by 1073741824 is 5.00. A drive that is not ready is skipped, as TotalFreeSpace
+                    // throws for it.
                     totalSize = (drive.TotalFreeSpace * 1.0) / (1024 * 1024 * 1024);//磁盘的剩余可用空间 
 
                     break;

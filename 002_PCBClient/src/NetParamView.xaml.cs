@@ -393,8 +393,8 @@ namespace PCB_Client
 
                     //调用升级设备接口
                     IntPtr intPtr = MelvanoIrHelper.VSNET_ClientUpdateStart(info.m_serverip, user, psw, dlg.FileName, MainProcessFinishHandel, 3000, string.Empty);
-                    // A zero handle means the update did not start. In that case no result is
-                    // posted and no message is sent, so the wait window stays open.
+                    // A zero handle means the update did not start. In that case a false result
+                    // is sent with UpgradeResult, which closes the wait window and shows the error.
                     if (intPtr != IntPtr.Zero)
                     {
                         //有升级否则直接返回
@@ -414,10 +414,15 @@ namespace PCB_Client
                             }
                         }));
 
-                        // This thread sends RestartDevice, not UpgradeResult, so
+                        // A started update sends RestartDevice, not UpgradeResult, so
                         // OnUpgradeResultEvent and its upgrade messages run only when
                         // UpgradeResult is sent from elsewhere.
                         GalaSoft.MvvmLight.Messaging.Messenger.Default.Send<object>(null, NotificationMsg.RestartDevice);
+                    }
+                    else
+                    {
+                        win.Result = false;
+                        GalaSoft.MvvmLight.Messaging.Messenger.Default.Send<DeviceViewModel>(viewModel.Device, NotificationMsg.UpgradeResult);
                     }
                 }).Start();
 

@@ -288,6 +288,7 @@ namespace PCB_Client
             }
 
             //构建参数
+            string oldip = info.m_serverip, oldmask = info.m_servermask;
             info.m_serverip = urlTxt.Text;
             info.m_servermask = subnetTxt.Text;
 
@@ -325,8 +326,8 @@ namespace PCB_Client
                 else
                 {
                     //配置失败
-                    info.m_serverip = null;
-                    info.m_servermask = null;
+                    info.m_serverip = oldip;
+                    info.m_servermask = oldmask;
                     win.Result = false;
                     // Only the failure path sends UpgradeResult, which is what closes the wait
                     // window and shows the error. The success path sends RestartDevice instead.

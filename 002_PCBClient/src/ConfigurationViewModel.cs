@@ -177,8 +177,13 @@ namespace PCB_Client
                 
             }
         }
+        private Thread _searchThread;
         private void OnSearchCommandExecute()
         {
+            // A search still inside the native call is left to finish; the command is ignored
+            // until then.
+            if (_searchThread != null && _searchThread.IsAlive)
+                return;
             // Old results are cleared before the search library is restarted, so only devices from
             // this search are listed.
             SearchResult.Clear();
@@ -203,7 +208,7 @@ namespace PCB_Client
                 }, NotificationMsg.ProgressBarShow);  
             }
                           
-            Thread thread = new Thread(() =>
+            _searchThread = new Thread(() =>
             {
                 // Runs on a background thread so the blocking search, given 1500 as its first
                 // argument, does not freeze the UI; results arrive through SearchDevice while it
@@ -228,7 +233,7 @@ namespace PCB_Client
                     }, NotificationMsg.ProgressBarClose);
                 }
             });
-            thread.Start();
+            _searchThread.Start();
         }
         #endregion
 

@@ -218,6 +218,12 @@ namespace PCB_Client
         public static extern Int32 WaitForSingleObject(IntPtr hHandle, Int32 WaitTime);
 
         /// <summary>
+        /// 关闭升级等待事件
+        /// </summary>
+        [DllImport("kernel32.dll")]
+        public static extern bool CloseHandle(IntPtr hObject);
+
+        /// <summary>
         /// 空气温度区间
         /// </summary>
         [DllImport("NetClient.dll")]

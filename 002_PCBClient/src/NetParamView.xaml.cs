@@ -389,7 +389,7 @@ namespace PCB_Client
                 new System.Threading.Thread(() =>
                 {
                     // This is an auto-reset event, initially unsignaled, which the update call
-                    // signals when it finishes. The handle is never closed here.
+                    // signals when it finishes. The handle is closed when this thread is done.
                     IntPtr MainProcessFinishHandel = MelvanoIrHelper.CreateEvent(IntPtr.Zero, false, false, null);
 
                     //调用升级设备接口
@@ -425,6 +425,7 @@ namespace PCB_Client
                         win.Result = false;
                         GalaSoft.MvvmLight.Messaging.Messenger.Default.Send<DeviceViewModel>(viewModel.Device, NotificationMsg.UpgradeResult);
                     }
+                    MelvanoIrHelper.CloseHandle(MainProcessFinishHandel);
                 }).Start();
 
             }

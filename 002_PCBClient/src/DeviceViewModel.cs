@@ -2121,6 +2121,7 @@ namespace PCB_Client
             FormatConvertedBitmap fcb = null;
             IntPtr point = IntPtr.Zero;
             IntPtr pvhandle = IntPtr.Zero;
+            GCHandle bytesHandle = default(GCHandle);
             try
             {
                 int ret = IrAnalysisSDK.IR_SDK_Read(filename, ref pvhandle);
@@ -2175,7 +2176,9 @@ namespace PCB_Client
                                 // usStride is set to the same value below.
                                 byte[] bytes = new byte[fcb.PixelWidth * fcb.PixelHeight * 3];
                                 fcb.CopyPixels(bytes, fcb.PixelWidth * 3, 0);
-                                point = Marshal.UnsafeAddrOfPinnedArrayElement(bytes, 0);
+                                // Pinned until the finally below, so the SDK reads a fixed address.
+                                bytesHandle = GCHandle.Alloc(bytes, GCHandleType.Pinned);
+                                point = bytesHandle.AddrOfPinnedObject();
                                 // The width and height are narrowed to ushort, so images larger
                                 // than 65535 pixels in either dimension would wrap.
                                 imginfo.usWidth = (ushort)rbp.PixelWidth;
@@ -2225,6 +2228,13 @@ namespace PCB_Client
             catch (Exception ex1)
             {
                 return false;
+            }
+            finally
+            {
+                if (bytesHandle.IsAllocated)
+                {
+                    bytesHandle.Free();
+                }
             }
             return false;
         }

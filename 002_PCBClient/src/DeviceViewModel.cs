@@ -2204,8 +2204,8 @@ namespace PCB_Client
                                     {
                                         if (pvhandle != IntPtr.Zero)
                                         {
-                                            // The SDK handle is destroyed only on full success,
-                                            // after the write.
+                                            // The SDK handle is destroyed here after the write;
+                                            // on any other path the finally below destroys it.
                                             int flag = IrAnalysisSDK.IR_SDK_Detory(ref pvhandle);
                                             if (0 == flag)
                                             {
@@ -2234,6 +2234,10 @@ namespace PCB_Client
                 if (bytesHandle.IsAllocated)
                 {
                     bytesHandle.Free();
+                }
+                if (pvhandle != IntPtr.Zero)
+                {
+                    IrAnalysisSDK.IR_SDK_Detory(ref pvhandle);
                 }
             }
             return false;

@@ -2143,11 +2143,10 @@ namespace PCB_Client
                             {
                                 Marshal.Copy(imginfo.pucData, arr, 0, arr.Length);
                                 // The image is treated as 24-bit BGR. WritePixels is given the
-                                // bitmap's own BackBufferStride as the source stride, and that
-                                // stride must match usStride for the rows to line up.
+                                // device's usStride as the source stride, so padded rows line up.
                                 WriteableBitmap wbp = new WriteableBitmap((int)imginfo.usWidth, (int)imginfo.usHeight, 96, 96, PixelFormats.Bgr24, null);
                                 wbp.Lock();
-                                wbp.WritePixels(new Int32Rect(0, 0, wbp.PixelWidth, wbp.PixelHeight), arr, wbp.BackBufferStride, 0);
+                                wbp.WritePixels(new Int32Rect(0, 0, wbp.PixelWidth, wbp.PixelHeight), arr, imginfo.usStride, 0);
                                 wbp.Unlock();
 
                                 // The watermark is loaded by a relative path, so it resolves

@@ -1566,11 +1566,11 @@ namespace PCB_Client
             string password = "888888";//密码
             string url = _device.Url;
             ushort port = _device.Port;
-            // An open channel is closed first. The loop repeats every 10 ms until the close
-            // returns nonzero.
+            // An open channel is closed first. The close is tried every 10 ms until it returns
+            // nonzero, at most 100 times, so a close that keeps failing cannot hold this thread.
             if (opthandle > 1)
             {
-                while (MelvanoIrHelper.VSNET_ClientMessageClose(opthandle) == 0)
+                for (int i = 0; i < 100 && MelvanoIrHelper.VSNET_ClientMessageClose(opthandle) == 0; i++)
                 {
                     Thread.Sleep(10);
                 }
@@ -1617,7 +1617,7 @@ namespace PCB_Client
                 ushort port = _device.Port;
                 if (caphandle > 1)
                 {
-                    while (MelvanoIrHelper.VSNET_ClientJpegCapStop(caphandle) == 0)
+                    for (int i = 0; i < 100 && MelvanoIrHelper.VSNET_ClientJpegCapStop(caphandle) == 0; i++)
                     {
                         Thread.Sleep(10);
                     }

@@ -1099,7 +1099,7 @@ namespace PCB_Client
         {
             if ((this.IrImgWidth > 0.0) && (this.IrImgHeight > 0.0))
             {
-                System.Drawing.Graphics gs = System.Drawing.Graphics.FromHdc(hdc);
+                using System.Drawing.Graphics gs = System.Drawing.Graphics.FromHdc(hdc);
                 gs.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.High;
                 gs.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
 
@@ -1109,7 +1109,7 @@ namespace PCB_Client
                 float fy = (float)(ControlHeight / IrImgHeight);
 
                 //测温点测温值
-                System.Drawing.Pen p = new System.Drawing.Pen(System.Drawing.Brushes.Black, 1.0f);
+                using System.Drawing.Pen p = new System.Drawing.Pen(System.Drawing.Brushes.Black, 1.0f);
                 if (MouseTempX < IrImgWidth - 1.0 && MouseTempX > -1.0 && MouseTempY < IrImgHeight - 1.0 && MouseTempY > -1.0)
                 {
                     // 设置字体

@@ -87,7 +87,11 @@ namespace PCB_Client
         //检查网络问题
         private void CheckNetState() {
             if (IsOnLine()) {
-                Process.Start(Environment.CurrentDirectory + "\\NetworkApplication.exe");                
+                try {
+                    Process.Start(AppDomain.CurrentDomain.BaseDirectory + "NetworkApplication.exe");
+                } catch (Win32Exception ex) {
+                    Console.WriteLine(ex.Message);
+                }
                 Console.WriteLine(Environment.CurrentDirectory);
                 Console.ReadLine();
             }

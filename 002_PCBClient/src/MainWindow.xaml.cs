@@ -812,15 +812,15 @@ namespace PCB_Client
         }
 
         /// <summary>
-        /// Releases the SDK before closing. Closing then stops the streams and runs cleanup a
-        /// second time.
+        /// Closing stops the streams before it cleans up the SDK, and then ends the process. The
+        /// cleanup here runs only when Closing returned early, without a view model.
         /// </summary>
         private void closeButton_Click(object sender, RoutedEventArgs e)
         {
+            this.Close();
             //释放资源
             CamSearchHelper.CAMSEAR_Cleanup();
             MelvanoIrHelper.VSNET_ClientCleanup();
-            this.Close();
         }
 
         /// <summary>

@@ -936,11 +936,11 @@ namespace PCB_Client
                     {
                         if (App.Culture.Equals("en-US"))
                         {
-                            MessageBoxX.Info(string.Format("The current version of the software is the latest version and it does not need to be upgraded", System.Windows.Application.Current.MainWindow));
+                            MessageBoxX.Info(string.Format("The current version of the software is the latest version and it does not need to be upgraded"), System.Windows.Application.Current.MainWindow);
                         }
                         else
                         {
-                            MessageBoxX.Info(string.Format("软件当前版本为最新版本，不需要升级", System.Windows.Application.Current.MainWindow));
+                            MessageBoxX.Info(string.Format("软件当前版本为最新版本，不需要升级"), System.Windows.Application.Current.MainWindow);
                         }
                     }
                 }

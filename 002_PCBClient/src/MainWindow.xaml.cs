@@ -896,7 +896,7 @@ namespace PCB_Client
 
         /// <summary>
         /// Same check as the background worker, but run on demand. It also tells the user when no
-        /// update exists.
+        /// update exists or the check fails.
         /// </summary>
         private void UpdateItem_Click(object sender, RoutedEventArgs e)
         {
@@ -946,7 +946,7 @@ namespace PCB_Client
                 }
                 catch (Exception ex)
                 {
-
+                    MessageBoxX.Error(ex.Message, System.Windows.Application.Current.MainWindow);
                 }
             }
         }

@@ -20,8 +20,8 @@ namespace PCB_Client
         }
 
         /// <summary>
-        /// Marks UI-thread exceptions as handled so the app keeps running; HandleException is
-        /// empty, so they are dropped silently.
+        /// Marks UI-thread exceptions as handled so the app keeps running; HandleException writes
+        /// them to the trace.
         /// </summary>
         private void App_DispatcherUnhandledException(object sender, System.Windows.Threading.DispatcherUnhandledExceptionEventArgs e)
         {
@@ -57,6 +57,7 @@ namespace PCB_Client
 
         void HandleException(Exception ex)
         {
+            Trace.WriteLine(ex);
         }
 
         protected override void OnStartup(StartupEventArgs e)

@@ -264,6 +264,7 @@ namespace PCB_Client
             // The ratio maps display coordinates to grid samples. For example, a 640-wide picture
             // over a 160-wide grid gives 4, so display x 100 maps to sample 25.
             double ratio = imgwidth / width;
+            double ratioY = imgheight / height;
 
             // Starting at -200 and 200 means a frame whose values all lie outside that span
             // reports the starting value on that side.
@@ -302,7 +303,7 @@ namespace PCB_Client
             {
                 // With ratio 4 and a 160-wide grid, the point (100, 50) gives row 12 and column
                 // 25, so the index is 12*160+25 = 1945.
-                uint index = (uint)(ptY / ratio) * width + (uint)(ptX / ratio);
+                uint index = (uint)(ptY / ratioY) * width + (uint)(ptX / ratio);
                 if (index >= afTemp.Length)
                 {
                     return;
@@ -331,6 +332,9 @@ namespace PCB_Client
             }
 
             int flag = areaInfo.Type;
+            // Display units per grid sample, each axis with its own ratio.
+            double ratio = (double)imgwidth / (double)width;
+            double ratioY = (double)imgheight / (double)height;
             switch (flag)
             {
                 case (int)RegionType.Rect: //矩形
@@ -340,26 +344,26 @@ namespace PCB_Client
                     });
                     break;
                 case (int)RegionType.Point: //点
-                    // The neighbours are bounds-checked against the grid width and height, while
-                    // the point itself is in display units that are divided by the ratio below.
-                    if (areaInfo.Points[0].X - 1 >= 0)
+                    // The neighbours are the next grid samples, one ratio away in display units,
+                    // and are bounds-checked against the picture size.
+                    if (areaInfo.Points[0].X - ratio >= 0)
                     {
-                        AreaPoints.Add(new Point(areaInfo.Points[0].X - 1, areaInfo.Points[0].Y));
+                        AreaPoints.Add(new Point(areaInfo.Points[0].X - ratio, areaInfo.Points[0].Y));
                     }
 
-                    if (areaInfo.Points[0].X + 1 < width)
+                    if (areaInfo.Points[0].X + ratio < imgwidth)
                     {
-                        AreaPoints.Add(new Point(areaInfo.Points[0].X + 1, areaInfo.Points[0].Y));
+                        AreaPoints.Add(new Point(areaInfo.Points[0].X + ratio, areaInfo.Points[0].Y));
                     }
 
-                    if (areaInfo.Points[0].Y - 1 >= 0)
+                    if (areaInfo.Points[0].Y - ratioY >= 0)
                     {
-                        AreaPoints.Add(new Point(areaInfo.Points[0].X, areaInfo.Points[0].Y - 1));
+                        AreaPoints.Add(new Point(areaInfo.Points[0].X, areaInfo.Points[0].Y - ratioY));
                     }
 
-                    if (areaInfo.Points[0].Y + 1 < height)
+                    if (areaInfo.Points[0].Y + ratioY < imgheight)
                     {
-                        AreaPoints.Add(new Point(areaInfo.Points[0].X, areaInfo.Points[0].Y + 1));
+                        AreaPoints.Add(new Point(areaInfo.Points[0].X, areaInfo.Points[0].Y + ratioY));
                     }
 
                     // The centre point is added last, so for equal temperatures the max and min
@@ -382,10 +386,9 @@ namespace PCB_Client
             float[] temp = new float[AreaPoints.Count];
             for (int i = 0; i < AreaPoints.Count; ++i)
             {
-                double ratio = (double)imgwidth / (double)width;
                 // The casts to ushort truncate toward zero before multiplying. Coordinates beyond
-                // the grid are not checked here, and indexing afTemp then throws.
-                uint index = (ushort)(AreaPoints[i].Y / ratio) * width + (ushort)(AreaPoints[i].X / ratio);
+                // the picture are not checked here, and indexing afTemp then throws.
+                uint index = (ushort)(AreaPoints[i].Y / ratioY) * width + (ushort)(AreaPoints[i].X / ratio);
                 temp[i] = afTemp[index];
                 if (maxTemp < temp[i])
                 {

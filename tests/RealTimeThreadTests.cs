@@ -1,0 +1,22 @@
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows;
+using PCB_Client;
+using Xunit;
+
+public class RealTimeThreadTests
+{
+    [Fact]
+    public void RectangleCornerOnTheBottomRightOfA720x576PictureReadsTheLastCellOfA384x288Grid()
+    {
+        float[] grid = new float[384 * 288];
+        grid[grid.Length - 1] = 50;
+        var region = new RegionViewModel() { Type = (int)RegionType.Rect };
+        region.Points.Add(new Point(719, 575));
+        // The constructor builds the WPF renderers, which are not needed for the temperature math.
+        object thread = FormatterServices.GetUninitializedObject(typeof(RealTimeThread));
+        typeof(RealTimeThread).GetMethod("GetAreaTemperature", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(thread, new object[] { region, grid, 384u, 288u, 720.0, 576.0 });
+        Assert.Equal(50, region.MaxTemp);
+    }
+}

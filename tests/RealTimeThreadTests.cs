@@ -1,5 +1,8 @@
+using System;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using PCB_Client;
 using Xunit;
@@ -18,5 +21,23 @@ public class RealTimeThreadTests
         typeof(RealTimeThread).GetMethod("GetAreaTemperature", BindingFlags.NonPublic | BindingFlags.Instance)
             .Invoke(thread, new object[] { region, grid, 384u, 288u, 720.0, 576.0 });
         Assert.Equal(50, region.MaxTemp);
+    }
+
+    [Theory]
+    [InlineData("ReadFromIrQueue")]
+    [InlineData("ReadFromTempQueue")]
+    public void QueueReadAfterStopsCancelAndPulseReturns(string method)
+    {
+        object thread = FormatterServices.GetUninitializedObject(typeof(RealTimeThread));
+        var cts = new CancellationTokenSource();
+        cts.Cancel(); // Stop has cancelled and pulsed before the loop reaches the queue
+        typeof(RealTimeThread).GetField("_cts", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(thread, cts);
+        foreach (string name in new[] { "_irLock", "_tempLock", "_irQueue", "_tempQueue" })
+        {
+            FieldInfo field = typeof(RealTimeThread).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+            field.SetValue(thread, Activator.CreateInstance(field.FieldType));
+        }
+        MethodInfo read = typeof(RealTimeThread).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance);
+        Assert.True(Task.Run(() => read.Invoke(thread, null)).Wait(5000));
     }
 }

@@ -221,11 +221,13 @@ namespace PCB_Client
             {
                 // When the queue is empty this waits once and then returns null, whether the wake
                 // came from a new frame or from Stop. Callers loop and recheck cancellation.
+                // Cancellation is checked again under this lock, because Stop's pulse may already
+                // have been sent.
                 if (_irQueue.Count != 0)
                 {
                     data = _irQueue.Dequeue();
                 }
-                else
+                else if (!_cts.IsCancellationRequested)
                 {
                     Monitor.Wait(_irLock); //释放控制对象锁，等待
                 }
@@ -243,7 +245,7 @@ namespace PCB_Client
                 {
                     data = _tempQueue.Dequeue();
                 }
-                else
+                else if (!_cts.IsCancellationRequested)
                 {
                     Monitor.Wait(_tempLock); //释放控制对象锁，等待
                 }

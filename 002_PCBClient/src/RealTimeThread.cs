@@ -518,18 +518,20 @@ namespace PCB_Client
                     }
 
                     //数据渲染
+                    // A local copy, because the posted check below can null d3dSource meanwhile.
+                    Renderer.Core.D3DImageSource d3d = d3dSource;
                     try
                     {
-                        if (null != d3dSource && isSetupSurface)
+                        if (null != d3d && isSetupSurface)
                         {
-                            d3dSource.Render(data.Y_Data, data.U_Data, data.V_Data);
+                            d3d.Render(data.Y_Data, data.U_Data, data.V_Data);
                         }
                     }
                     catch (System.Exception)
                     {
                         // A render failure drops D3D for good and clears the setup flag, so the
                         // next frame retries setup, possibly with the bitmap source.
-                        d3dSource.Dispose();
+                        d3d.Dispose();
                         d3dSource = null;
                         isSetupSurface = false;
                     }
@@ -537,14 +539,15 @@ namespace PCB_Client
                     // posted asynchronously, it can null d3dSource while this loop is running.
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
+                            Renderer.Core.D3DImageSource d3dOnUi = d3dSource;
                             try
                             {
-                                if (null != d3dSource && isSetupSurface)
+                                if (null != d3dOnUi && isSetupSurface)
                                 {
-                                    D3DImage image = d3dSource.ImageSource as D3DImage;
+                                    D3DImage image = d3dOnUi.ImageSource as D3DImage;
                                     if (!image.IsFrontBufferAvailable)
                                     {
-                                        d3dSource.Dispose();
+                                        d3dOnUi.Dispose();
                                         d3dSource = null;
                                         isSetupSurface = false;
                                     }
@@ -552,7 +555,7 @@ namespace PCB_Client
                             }
                             catch (System.Exception)
                             {
-                                d3dSource.Dispose();
+                                d3dOnUi.Dispose();
                                 d3dSource = null;
                                 isSetupSurface = false;
                             }

@@ -53,10 +53,10 @@ namespace PCB_Client
         private void OnImageSourceEvent(ImageSource img)
         {
             //控件的更新实际上是在UI线程，而收到消息时也在另一个线程，因此切换到UI线程中更新
-            System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                // Invoke is synchronous, so the sending thread waits until the new frame has been
-                // assigned.
+                // Posted, not waited for, so a Stop on the UI thread cannot deadlock with the
+                // sending live thread.
                 imageBackground.Source = img;
             }));
         }

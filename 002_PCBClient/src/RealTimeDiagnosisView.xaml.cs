@@ -106,9 +106,9 @@ namespace PCB_Client
 
         private void OnImageSourceEvent(ImageSource img)
         {
-            // The message may arrive off the UI thread. Invoke marshals it and blocks the sender
-            // until the image is set.
-            Application.Current.Dispatcher.Invoke(new Action(() =>
+            // The message may arrive off the UI thread. BeginInvoke posts it without blocking the
+            // sender, so a Stop on the UI thread cannot deadlock with the live thread.
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                 this.imageBackground.Source = img;
             }));

@@ -497,11 +497,11 @@ namespace PCB_Client
                             {
                                 bool result = false;
                                 // WriteableBitmap setup is marshalled to the UI thread and blocks
-                                // this loop until it completes.
+                                // this loop until it completes, or until Stop cancels it.
                                 Application.Current.Dispatcher.Invoke(new Action(() =>
                                 {
                                     result = wbSource.SetupSurface(irFrameWidth, irFrameHeight, Renderer.Core.FrameFormat.RGB24);
-                                }));
+                                }), DispatcherPriority.Send, _cts.Token);
                                 if (result)
                                 {
                                     Messenger.Default.Send<System.Windows.Media.ImageSource>(wbSource.ImageSource, NotificationMsg.ImageSourceEvent);
@@ -690,8 +690,9 @@ namespace PCB_Client
                 Monitor.PulseAll(_tempLock);
             }
 
-            // Wait blocks the caller until both loops exit. Called from the UI thread, it can wait
-            // on a loop that is blocked in a Dispatcher.Invoke.
+            // Wait blocks the caller until both loops exit. The IR loop's setup Invoke on the UI
+            // thread is cancelled above and its picture message is posted by the views, so a
+            // caller on the UI thread does not wait on itself.
             _irTask.Wait();  //等待结束
             _tempTask.Wait();  //等待结束
         }

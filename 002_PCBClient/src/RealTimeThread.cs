@@ -448,6 +448,7 @@ namespace PCB_Client
                         if (null != wbSource)
                         {
                             wbSource.Dispose();
+                            wbSource = null;
                         }
 
                         irFrameWidth = 0;
@@ -636,9 +637,9 @@ namespace PCB_Client
 
                 try
                 {
-                    // The bitmap source is rebuilt only when D3D failed, so on restart only one
-                    // renderer exists.
-                    if (null == d3dSource)
+                    // The bitmap source the previous IR loop released is rebuilt, so it stays the
+                    // fallback for D3D as after the constructor.
+                    if (null == wbSource)
                     {
                         wbSource = new Renderer.Core.WriteableBitmapSource();
                     }

@@ -681,14 +681,13 @@ namespace PCB_Client
             }
             else        //放大
             {
-                // Zooming in assumes the previous level was exactly ZoomValue - 1, because
-                // GetZoom(ZoomValue - 1) is used in place of lastZoomParam.Zoom. Example: going
-                // from 1.5 to 2.0 gives the factor 1 - 1.5/2.0 = 0.25. A jump of more than one
-                // step uses the wrong previous ratio.
-                mouseXDelta = mouseX * (1.0 - 1.0 / GetZoom(datacontext.DeviceVM.Device.ZoomValue) * GetZoom(datacontext.DeviceVM.Device.ZoomValue - 1)) + (this.VisibleLightGrid.Width / GetZoom(datacontext.DeviceVM.Device.ZoomValue) / 2) * GetZoom(datacontext.DeviceVM.Device.ZoomValue - 1);
-                mouseYDelta = mouseY * (1.0 - 1.0 / GetZoom(datacontext.DeviceVM.Device.ZoomValue) * GetZoom(datacontext.DeviceVM.Device.ZoomValue - 1)) + (this.VisibleLightGrid.Height / GetZoom(datacontext.DeviceVM.Device.ZoomValue) / 2) * GetZoom(datacontext.DeviceVM.Device.ZoomValue - 1);
-                // In this branch the centre is not clamped, so the rectangle can extend past the
-                // grid edges.
+                // Zooming in scales from the real previous ratio, lastZoomParam.Zoom, so a jump of
+                // several steps also keeps the point under the cursor. Example: going from 1.5 to
+                // 2.0 gives the factor 1 - 1.5/2.0 = 0.25.
+                mouseXDelta = mouseX * (1.0 - 1.0 / GetZoom(datacontext.DeviceVM.Device.ZoomValue) * lastZoomParam.Zoom) + (this.VisibleLightGrid.Width / GetZoom(datacontext.DeviceVM.Device.ZoomValue) / 2) * lastZoomParam.Zoom;
+                mouseYDelta = mouseY * (1.0 - 1.0 / GetZoom(datacontext.DeviceVM.Device.ZoomValue) * lastZoomParam.Zoom) + (this.VisibleLightGrid.Height / GetZoom(datacontext.DeviceVM.Device.ZoomValue) / 2) * lastZoomParam.Zoom;
+                // In this branch the centre is not clamped: the smaller window stays inside the
+                // old one.
                 arcCenterX = (mouseXDelta - VisibleLightGrid.Width / 2) / lastZoomParam.Zoom + lastZoomParam.CenterX;
                 arcCenterY = (mouseYDelta - VisibleLightGrid.Height / 2) / lastZoomParam.Zoom + lastZoomParam.CenterY;
             }

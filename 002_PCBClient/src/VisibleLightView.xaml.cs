@@ -352,14 +352,13 @@ namespace PCB_Client
             }
             else
             {
-                // Zooming in assumes the previous step was ZoomValue − 1, so it holds for
-                // single-step changes; a slider jump of several steps uses the neighbouring
-                // factor, not lastZoomParam.Zoom. No clamp is needed because the smaller window
-                // stays inside the old one.
-                moveX = mouseX * (1 - (1 / GetZoom(datacontext.DeviceVM.Device.ZoomValue) * GetZoom(datacontext.DeviceVM.Device.ZoomValue - 1))) +
-                    VisibleLightGrid.Width / GetZoom(datacontext.DeviceVM.Device.ZoomValue) / 2 * GetZoom(datacontext.DeviceVM.Device.ZoomValue - 1);
-                moveY = mouseY * (1 - (1 / GetZoom(datacontext.DeviceVM.Device.ZoomValue) * GetZoom(datacontext.DeviceVM.Device.ZoomValue - 1))) +
-                    VisibleLightGrid.Height / GetZoom(datacontext.DeviceVM.Device.ZoomValue) / 2 * GetZoom(datacontext.DeviceVM.Device.ZoomValue - 1);
+                // Zooming in scales from the real previous factor, lastZoomParam.Zoom, so a
+                // slider jump of several steps also keeps the point under the mouse. No clamp is
+                // needed because the smaller window stays inside the old one.
+                moveX = mouseX * (1 - (1 / GetZoom(datacontext.DeviceVM.Device.ZoomValue) * lastZoomParam.Zoom)) +
+                    VisibleLightGrid.Width / GetZoom(datacontext.DeviceVM.Device.ZoomValue) / 2 * lastZoomParam.Zoom;
+                moveY = mouseY * (1 - (1 / GetZoom(datacontext.DeviceVM.Device.ZoomValue) * lastZoomParam.Zoom)) +
+                    VisibleLightGrid.Height / GetZoom(datacontext.DeviceVM.Device.ZoomValue) / 2 * lastZoomParam.Zoom;
                 zoomCenterX = (moveX - VisibleLightGrid.Width / 2) / lastZoomParam.Zoom + lastZoomParam.CenterX;
                 zoomCenterY = (moveY - VisibleLightGrid.Height / 2) / lastZoomParam.Zoom + lastZoomParam.CenterY;
             }

@@ -397,6 +397,9 @@ namespace PCB_Client
         double mouseX;
         double mouseY;
         bool mouseFlag;
+        // The drag (cur133) and zoomed (cur132) cursors, made once and reused.
+        System.Windows.Forms.Cursor dragCursor;
+        System.Windows.Forms.Cursor zoomCursor;
 
         private void VisibleLightWnd_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {
@@ -423,7 +426,7 @@ namespace PCB_Client
                 VisibleLightWnd.Focus();
                 using (var stream = new MemoryStream(PCB_Client.Properties.Resources.cur133))
                 {
-                    VisibleLightWnd.Cursor = new System.Windows.Forms.Cursor(stream);
+                    VisibleLightWnd.Cursor = dragCursor ??= new System.Windows.Forms.Cursor(stream);
                 }
                 try
                 {
@@ -531,7 +534,7 @@ namespace PCB_Client
                 {
                     using (var stream = new MemoryStream(PCB_Client.Properties.Resources.cur132))
                     {
-                        VisibleLightWnd.Cursor = new System.Windows.Forms.Cursor(stream);
+                        VisibleLightWnd.Cursor = zoomCursor ??= new System.Windows.Forms.Cursor(stream);
                     }
                 }
                 else
@@ -582,7 +585,7 @@ namespace PCB_Client
             {
                 using (var stream = new MemoryStream(PCB_Client.Properties.Resources.cur132))
                 {
-                    VisibleLightWnd.Cursor = new System.Windows.Forms.Cursor(stream);
+                    VisibleLightWnd.Cursor = zoomCursor ??= new System.Windows.Forms.Cursor(stream);
                 }
             }
         }

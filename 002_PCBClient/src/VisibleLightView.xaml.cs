@@ -29,6 +29,12 @@ namespace PCB_Client
         /// </summary>
         private bool mouseFlag;
 
+        /// <summary>
+        /// The drag (cur133) and zoomed (cur132) cursors, made once and reused.
+        /// </summary>
+        private System.Windows.Forms.Cursor dragCursor;
+        private System.Windows.Forms.Cursor zoomCursor;
+
         public VisibleLightView()
         {
             InitializeComponent();
@@ -95,7 +101,7 @@ namespace PCB_Client
                 VisibleLightWnd.Focus();
                 using (MemoryStream ms = new MemoryStream(PCB_Client.Properties.Resources.cur133))
                 {
-                    VisibleLightWnd.Cursor = new System.Windows.Forms.Cursor(ms);
+                    VisibleLightWnd.Cursor = dragCursor ??= new System.Windows.Forms.Cursor(ms);
                 }
 
                 try
@@ -203,7 +209,7 @@ namespace PCB_Client
                 {
                     using (MemoryStream ms = new MemoryStream(PCB_Client.Properties.Resources.cur132))
                     {
-                        VisibleLightWnd.Cursor = new System.Windows.Forms.Cursor(ms);
+                        VisibleLightWnd.Cursor = zoomCursor ??= new System.Windows.Forms.Cursor(ms);
                     }
                 }
                 else
@@ -253,7 +259,7 @@ namespace PCB_Client
             }
             using (MemoryStream ms = new MemoryStream(PCB_Client.Properties.Resources.cur132))
             {
-                VisibleLightWnd.Cursor = new System.Windows.Forms.Cursor(ms);
+                VisibleLightWnd.Cursor = zoomCursor ??= new System.Windows.Forms.Cursor(ms);
             }
         }
 

@@ -1,4 +1,6 @@
 using GalaSoft.MvvmLight;
+using System;
+using System.Xml.Linq;
 
 namespace PCB_Client
 {
@@ -35,6 +37,16 @@ namespace PCB_Client
         public const string YDistancePropertyName = "YDistance";
         public const string YDistanceMaximumPropertyName = "YDistanceMaximum";
         public const string YDistanceMinimumPropertyName = "YDistanceMinimum";
+
+        /// <summary>
+        /// 设备登录用户名和密码，取自 ConfigureFile.xml 的 DeviceInformation
+        /// </summary>
+        public static void GetLogin(out string userName, out string password)
+        {
+            XElement deviceInformation = XElement.Load(AppDomain.CurrentDomain.BaseDirectory + "ConfigureFile\\ConfigureFile.xml").Element("DeviceInformation");
+            userName = deviceInformation.Element("UserName").Value;
+            password = deviceInformation.Element("Password").Value;
+        }
 
         /// <summary>
         /// Text fields start as empty strings rather than null, but the setters still accept null.

@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using System.Xml.Linq;
 
 namespace PCB_Client
 {
@@ -1487,9 +1486,7 @@ namespace PCB_Client
         private bool StartHdVideo()
         {
             string servername = "video server";
-            XElement deviceInformation = XElement.Load(AppDomain.CurrentDomain.BaseDirectory + "ConfigureFile\\ConfigureFile.xml").Element("DeviceInformation");
-            string username = deviceInformation.Element("UserName").Value;
-            string password = deviceInformation.Element("Password").Value;
+            DeviceModel.GetLogin(out string username, out string password);
             int chanelid = 0;
             string url = _device.Url;
             // The visible stream uses channel 0 with 45 buffered frames. The infrared stream uses
@@ -1522,9 +1519,7 @@ namespace PCB_Client
         private bool StartIrVideo()
         {
             string servername = "video server";
-            XElement deviceInformation = XElement.Load(AppDomain.CurrentDomain.BaseDirectory + "ConfigureFile\\ConfigureFile.xml").Element("DeviceInformation");
-            string username = deviceInformation.Element("UserName").Value;
-            string password = deviceInformation.Element("Password").Value;
+            DeviceModel.GetLogin(out string username, out string password);
             int chanelid = 1;
             string url = _device.Url;
             CHANNEL_CLIENTINFO mainInfo = GetClientInfo(servername, username, password, chanelid, url, 15, true, _irMessageCallBack);
@@ -1565,9 +1560,7 @@ namespace PCB_Client
         private void ClientMessageOpen()
         {
             string servername = "video server";
-            XElement deviceInformation = XElement.Load(AppDomain.CurrentDomain.BaseDirectory + "ConfigureFile\\ConfigureFile.xml").Element("DeviceInformation");
-            string username = deviceInformation.Element("UserName").Value;//用户名
-            string password = deviceInformation.Element("Password").Value;//密码
+            DeviceModel.GetLogin(out string username, out string password);//用户名、密码
             string url = _device.Url;
             ushort port = _device.Port;
             // An open channel is closed first. The close is tried every 10 ms until it returns
@@ -1615,9 +1608,7 @@ namespace PCB_Client
             Task.Factory.StartNew(new Action(() =>
             {
                 string servername = "video server";
-                XElement deviceInformation = XElement.Load(AppDomain.CurrentDomain.BaseDirectory + "ConfigureFile\\ConfigureFile.xml").Element("DeviceInformation");
-                string username = deviceInformation.Element("UserName").Value;//用户名
-                string password = deviceInformation.Element("Password").Value;//密码
+                DeviceModel.GetLogin(out string username, out string password);//用户名、密码
                 string url = _device.Url;
                 ushort port = _device.Port;
                 if (caphandle > 1)
@@ -1746,9 +1737,7 @@ namespace PCB_Client
         {
             int val = 0;
             string servername = "video server";
-            XElement deviceInformation = XElement.Load(AppDomain.CurrentDomain.BaseDirectory + "ConfigureFile\\ConfigureFile.xml").Element("DeviceInformation");
-            string username = deviceInformation.Element("UserName").Value;//用户名
-            string password = deviceInformation.Element("Password").Value;//密码
+            DeviceModel.GetLogin(out string username, out string password);//用户名、密码
             string url = _device.Url;
             ushort port = _device.Port;
             // Uses its own login with the device URL and port, so it does not depend on opthandle.

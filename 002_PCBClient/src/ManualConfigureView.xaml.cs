@@ -2,7 +2,6 @@ using OAUS.Core;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Xml.Linq;
 
 using System.Net.NetworkInformation;
 
@@ -58,9 +57,7 @@ namespace PCB_Client
 
             url = this.urlTxt.Text;
             string deviceName = "video server";
-            XElement deviceInformation = XElement.Load(AppDomain.CurrentDomain.BaseDirectory + "ConfigureFile\\ConfigureFile.xml").Element("DeviceInformation");
-            string userName = deviceInformation.Element("UserName").Value;
-            string psw = deviceInformation.Element("Password").Value;
+            DeviceModel.GetLogin(out string userName, out string psw);
             string servIP = url;
             ushort servPort;
             // The port here is only checked to fit a ushort (0 to 65535); the narrower range is
@@ -148,9 +145,7 @@ namespace PCB_Client
 
 
             string deviceName = "video server";
-            XElement deviceInformation = XElement.Load(AppDomain.CurrentDomain.BaseDirectory + "ConfigureFile\\ConfigureFile.xml").Element("DeviceInformation");
-            string userName = deviceInformation.Element("UserName").Value;
-            string psw = deviceInformation.Element("Password").Value;
+            DeviceModel.GetLogin(out string userName, out string psw);
             string servIP = this.urlTxt.Text;
             // The range check above has run, so this conversion to ushort cannot fail at this
             // point.

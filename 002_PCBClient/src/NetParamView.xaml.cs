@@ -241,9 +241,7 @@ namespace PCB_Client
                 return;
             }
 
-            XElement deviceInformation = XElement.Load(AppDomain.CurrentDomain.BaseDirectory + "ConfigureFile\\ConfigureFile.xml").Element("DeviceInformation");
-            string user = deviceInformation.Element("UserName").Value;
-            string psw = deviceInformation.Element("Password").Value;
+            DeviceModel.GetLogin(out string user, out string psw);
             string m_sername = "video server";
             string m = "";
             // 3000 is used as the port unless the device reported a nonzero port of its own. The
@@ -372,9 +370,7 @@ namespace PCB_Client
                     if (!MessageBoxX.Question("是否升级设备")) return;
                 }
 
-                XElement deviceInformation = XElement.Load(AppDomain.CurrentDomain.BaseDirectory + "ConfigureFile\\ConfigureFile.xml").Element("DeviceInformation");
-                string user = deviceInformation.Element("UserName").Value;
-                string psw = deviceInformation.Element("Password").Value;
+                DeviceModel.GetLogin(out string user, out string psw);
                 //新开窗口
                 if (App.Culture.Equals("en-US"))
                 {

@@ -1293,8 +1293,7 @@ namespace PCB_Client
 
         /// <summary>
         /// Writes the JPEG returned after ClientJpegCapSingle to capfilename. FileMode.Create
-        /// overwrites an existing file, and write errors are dropped, so a failed save leaves no
-        /// sign.
+        /// overwrites an existing file, and a failed write is shown to the user.
         /// </summary>
         private void HdJpegDataCallBack(int hHandle, int m_ch, IntPtr pBuffer, int size, IntPtr userdata)
         {
@@ -1316,7 +1315,14 @@ namespace PCB_Client
                 }
                 catch
                 {
-
+                    if (Application.Current == null) return;
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        if (App.Culture.Equals("en-US"))
+                            MessageBoxX.Error("Failed to save the picture.");
+                        else
+                            MessageBoxX.Error("保存图片失败");
+                    }));
                 }
 
             }

@@ -78,8 +78,7 @@ namespace NetworkApplication
                 foreach (var info in networkinfoList)
                 {
                     // 首先查看是否已有本网段
-                    bool isContains = CheckedNewIP(info);
-                    if (!isContains)
+                    if (!CheckedNewIP(info))
                     {
                         // 设置不存在的网段时
 
@@ -214,7 +213,7 @@ namespace NetworkApplication
                         info.Name = adapter.Name;
                         info.NetworkInterfaceType = adapter.NetworkInterfaceType.ToString();
                         // Speed is in bits per second, so 100000000 gives "100M".
-                        info.Speed = ((adapter.Speed) * (0.001) * (0.001)).ToString() + "M";
+                        info.Speed = (adapter.Speed * 0.001 * 0.001).ToString() + "M";
                         info.OperationalStatus = adapter.OperationalStatus.ToString();
                         IPInterfaceProperties ipProperties = adapter.GetIPProperties();//获取有关本机的网络统计数据  
                         info.IsDhcpEnabled = ipProperties.GetIPv4Properties() != null && ipProperties.GetIPv4Properties().IsDhcpEnabled;
@@ -399,7 +398,6 @@ namespace NetworkApplication
             {
                 if ((bool)mo["IPEnabled"])
                 {
-                    ManagementObject mobj = mo;
                     string[] strIps = (string[])mo["IPAddress"];
                     // Picks the WMI instance whose address list holds this adapter's IPv6 address;
                     // that address has had its scope suffix removed so it can match.
@@ -407,24 +405,24 @@ namespace NetworkApplication
                     {
                         if (ip != null && submask != null)//设置ip地址和子网掩码
                         {
-                            ManagementBaseObject inPar = mobj.GetMethodParameters("EnableStatic");
+                            ManagementBaseObject inPar = mo.GetMethodParameters("EnableStatic");
 
                             inPar["IPAddress"] = ip;
                             inPar["SubnetMask"] = submask;
-                            mobj.InvokeMethod("EnableStatic", inPar, null);
+                            mo.InvokeMethod("EnableStatic", inPar, null);
                         }
 
                         if (getway != null)//设置网关地址
                         {
-                            ManagementBaseObject gateway = mobj.GetMethodParameters("SetGateways");
+                            ManagementBaseObject gateway = mo.GetMethodParameters("SetGateways");
                             gateway["DefaultIPGateway"] = getway;
-                            mobj.InvokeMethod("SetGateways", gateway, null);
+                            mo.InvokeMethod("SetGateways", gateway, null);
                         }
                         if (dns != null)//设置DNS服务器地址
                         {
-                            ManagementBaseObject dnsPar = mobj.GetMethodParameters("SetDNSServerSearchOrder");
+                            ManagementBaseObject dnsPar = mo.GetMethodParameters("SetDNSServerSearchOrder");
                             dnsPar["DNSServerSearchOrder"] = dns;
-                            mobj.InvokeMethod("SetDNSServerSearchOrder", dnsPar, null);
+                            mo.InvokeMethod("SetDNSServerSearchOrder", dnsPar, null);
                         }
 
                     }
@@ -484,7 +482,7 @@ namespace NetworkApplication
                         info.Id = adapter.Id;
                         info.Name = adapter.Name;
                         info.NetworkInterfaceType = adapter.NetworkInterfaceType.ToString();
-                        info.Speed = ((adapter.Speed) * (0.001) * (0.001)).ToString() + "M";
+                        info.Speed = (adapter.Speed * 0.001 * 0.001).ToString() + "M";
                         info.OperationalStatus = adapter.OperationalStatus.ToString();
                         IPInterfaceProperties ipProperties = adapter.GetIPProperties();//获取有关本机的网络统计数据  
                         info.IsDhcpEnabled = ipProperties.GetIPv4Properties() != null && ipProperties.GetIPv4Properties().IsDhcpEnabled;

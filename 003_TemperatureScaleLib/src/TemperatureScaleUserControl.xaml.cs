@@ -18,7 +18,7 @@ namespace TemperatureScaleLib
         /// Shared default fill for every instance; a single static brush is used as the metadata
         /// default.
         /// </summary>
-        private static System.Windows.Media.Brush _brush = new SolidColorBrush(Color.FromArgb(255, ((byte)(158)), ((byte)(156)), ((byte)(156))));
+        private static Brush _brush = new SolidColorBrush(Color.FromArgb(255, 158, 156, 156));
         
         private double bgTop;
         private double bgHeight;
@@ -507,9 +507,9 @@ namespace TemperatureScaleLib
             DependencyObject dependencyObject,
             DependencyPropertyChangedEventArgs e)
         {
-            bool LVisibility = Convert.ToBoolean(e.NewValue);
+            bool RVisibility = Convert.ToBoolean(e.NewValue);
             TemperatureScaleUserControl temperatureScaleObject = dependencyObject as TemperatureScaleUserControl;
-            if (LVisibility)
+            if (RVisibility)
             {
                 temperatureScaleObject.RightMaxGrid.Visibility = System.Windows.Visibility.Visible;
                 temperatureScaleObject.RightMinGrid.Visibility = System.Windows.Visibility.Visible;
@@ -643,13 +643,10 @@ namespace TemperatureScaleLib
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            double bgRect_Canvas_Top = System.Convert.ToDouble(values[0]);
-            double grid_Canvas_Top = System.Convert.ToDouble(values[1]);
+            double containerHeight = System.Convert.ToDouble(values[0]);
+            double childHeight = System.Convert.ToDouble(values[1]);
 
-            // The names of values read here describe a top, but the binding supplies the control's
-            // ActualHeight and the bar's Height.
-            double top = (bgRect_Canvas_Top - grid_Canvas_Top) / 2;
-            return top;
+            return (containerHeight - childHeight) / 2;
         }
 
         /// <summary>
@@ -672,9 +669,7 @@ namespace TemperatureScaleLib
             double ControlHeight = System.Convert.ToDouble(values[0]);
             double bgWidth = System.Convert.ToDouble(values[1]);
             // A control shorter than the bar width gives a negative height here.
-            double bgRectHeight = ControlHeight - bgWidth;
-
-            return bgRectHeight;
+            return ControlHeight - bgWidth;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)

@@ -471,7 +471,7 @@ namespace PCB_Client
                 {
                     case GraphicsBase.GraphicsTypes.myCrossMarker:
                         GraphicsCross myCrossMarker = graphicsBase as GraphicsCross;
-                        areaInfo.Type = 5;
+                        areaInfo.Type = (int)RegionType.Point;
                         // The point label is centred above the cross, 10 units clear of it, and is
                         // flipped below the cross when it would cross the top edge. For example, a
                         // cross at y 25 gives 25 - 30 - 10 < 0, so the label goes to y 35.
@@ -507,7 +507,7 @@ namespace PCB_Client
                         break;
                     case GraphicsBase.GraphicsTypes.myLine:
                         GraphicsLine myLine = graphicsBase as GraphicsLine;
-                        areaInfo.Type = 0;
+                        areaInfo.Type = (int)RegionType.Line;
                         // Line endpoints are normalised so left is at most right and top is at
                         // most bottom, whichever way the line was drawn. The label is centred on
                         // the line's midpoint.
@@ -565,7 +565,7 @@ namespace PCB_Client
                         break;
                     case GraphicsBase.GraphicsTypes.myRectangle:
                         GraphicsRectangle myRectangle = graphicsBase as GraphicsRectangle;
-                        areaInfo.Type = 1;
+                        areaInfo.Type = (int)RegionType.Rect;
                         // The rectangle can be dragged in any direction, so its corners are
                         // ordered first. The label sits directly above the top-left corner and is
                         // clamped to y 0.
@@ -612,7 +612,7 @@ namespace PCB_Client
                         break;
                     case GraphicsBase.GraphicsTypes.myEllipse:
                         GraphicsEllipse mEllipse = graphicsBase as GraphicsEllipse;
-                        areaInfo.Type = 2;
+                        areaInfo.Type = (int)RegionType.Ellipse;
                         if (mEllipse.Left > mEllipse.Right)
                         {
                             nameX = mEllipse.Right;
@@ -657,7 +657,7 @@ namespace PCB_Client
                     case GraphicsBase.GraphicsTypes.myPolyLine:
                         GraphicsPolyLine myPolyLine = graphicsBase as GraphicsPolyLine;
                         Point[] points = myPolyLine.GetPoints();
-                        areaInfo.Type = 3;
+                        areaInfo.Type = (int)RegionType.PolyLine;
                         // The polygon label starts at the first vertex, pulled back in from the
                         // right and bottom edges.
                         if (points[0].X + nameWidth > drawingCanvas.ActualWidth)
@@ -741,7 +741,7 @@ namespace PCB_Client
                 }
                 GetAreaTemperatureInfo(areaInfo);
                 string text = string.Empty;
-                if (areaInfo.Type != 5)
+                if (areaInfo.Type != (int)RegionType.Point)
                 {
                     // Areas show their maximum temperature and points show their average. Both
                     // show "----" when MaxTemp stayed below -100, meaning no sample was read.
@@ -1093,7 +1093,7 @@ namespace PCB_Client
                                 {
                                     GraphicsTextBlock text = graphicsDest as GraphicsTextBlock;
                                     string texts = string.Empty;
-                                    if (regionInfo.Type != 5)
+                                    if (regionInfo.Type != (int)RegionType.Point)
                                     {
                                         string max = regionInfo.MaxTemp < -100 ? "----" : string.Format("{0:0.0}℃", regionInfo.MaxTemp);
                                         texts = string.Format("{0}\nMax : {1}", regionInfo.Name, max);
@@ -1133,7 +1133,7 @@ namespace PCB_Client
                         if (text.RelateId == area.GraphicsId)
                         {
                             string texts = string.Empty;
-                            if (area.Type != 5)
+                            if (area.Type != (int)RegionType.Point)
                             {
                                 string max = area.MaxTemp < -100 ? "----" : string.Format("{0:0.0}℃", area.MaxTemp);
                                 texts = string.Format("{0}\nMax : {1}", area.Name, max);
@@ -1222,19 +1222,19 @@ namespace PCB_Client
             {
                 switch (region.Type)
                 {
-                    case 0:
+                    case (int)RegionType.Line:
                         liList.Add(region);
                         break;
-                    case 1:
+                    case (int)RegionType.Rect:
                         reList.Add(region);
                         break;
-                    case 2:
+                    case (int)RegionType.Ellipse:
                         elList.Add(region);
                         break;
-                    case 3:
+                    case (int)RegionType.PolyLine:
                         poList.Add(region);
                         break;
-                    case 5:
+                    case (int)RegionType.Point:
                         pointList.Add(region);
                         break;
                 }
@@ -1244,44 +1244,44 @@ namespace PCB_Client
             bool isExits = false;
             int index = 0;
             string head = "li";
-            List<RegionViewModel> tempList = liList;
+            List<RegionViewModel> sameTypeList = liList;
 
             switch (graphicsType)
             {
-                case 0:
-                    tempList = liList;
+                case (int)RegionType.Line:
+                    sameTypeList = liList;
                     head = "Li";
                     index = 0;
                     break;
-                case 1:
-                    tempList = reList;
+                case (int)RegionType.Rect:
+                    sameTypeList = reList;
                     head = "Re";
                     index = liList.Count;
                     break;
-                case 2:
-                    tempList = elList;
+                case (int)RegionType.Ellipse:
+                    sameTypeList = elList;
                     head = "El";
                     index = liList.Count + reList.Count;
                     break;
-                case 3:
-                    tempList = poList;
+                case (int)RegionType.PolyLine:
+                    sameTypeList = poList;
                     head = "Po";
                     index = liList.Count + reList.Count + elList.Count;
                     break;
-                case 5:
-                    tempList = pointList;
+                case (int)RegionType.Point:
+                    sameTypeList = pointList;
                     head = "Pt";
                     index = liList.Count + reList.Count + elList.Count + poList.Count;
                     break;
                 default:
-                    tempList = pointList;
+                    sameTypeList = pointList;
                     head = "Pt";
                     index = liList.Count + reList.Count + elList.Count + poList.Count;
                     break;
             }
             while (true)
             {
-                isExits = tempList.Any(d => d.Name == string.Format("{0}{1}", head, nValue));
+                isExits = sameTypeList.Any(d => d.Name == string.Format("{0}{1}", head, nValue));
                 if (!isExits)
                 {
                     name = head + (nValue).ToString();
@@ -1398,7 +1398,7 @@ namespace PCB_Client
                 double bottom = 0;
                 switch (areaInfo.Type)
                 {
-                    case 5:
+                    case (int)RegionType.Point:
                         Point point = new Point(areaInfo.XList[0], areaInfo.YList[0]);
                         GraphicsCross myCrossMarker = new GraphicsCross(point, 20.0d, drawingCanvas.LineWidth, drawingCanvas.ObjectColor, drawingCanvas.ActualScale);
                         areaInfo.GraphicsId = myCrossMarker.Id;
@@ -1429,7 +1429,7 @@ namespace PCB_Client
                         myCrossMarker.MarkerPosX = nameX + nameWidth / 2;
                         myCrossMarker.MarkerPosY = nameY + nameHeight / 2;
                         break;
-                    case 0:
+                    case (int)RegionType.Line:
                         Point startPoint = new Point(areaInfo.XList[0], areaInfo.YList[0]);
                         Point endPoint = new Point(areaInfo.XList[1], areaInfo.YList[1]);
                         GraphicsLine myLine = new GraphicsLine(startPoint, endPoint, drawingCanvas.LineWidth,
@@ -1482,11 +1482,11 @@ namespace PCB_Client
                         myLine.MarkerPosX = nameX + nameWidth / 2;
                         myLine.MarkerPosY = nameY + nameHeight / 2;
                         break;
-                    case 1:
-                        double leftTopX = (double)areaInfo.XList[0];
-                        double leftTopY = (double)areaInfo.YList[0];
-                        double rightBottomX = (double)areaInfo.XList[1];
-                        double rightBottomY = (double)areaInfo.YList[1];
+                    case (int)RegionType.Rect:
+                        double leftTopX = areaInfo.XList[0];
+                        double leftTopY = areaInfo.YList[0];
+                        double rightBottomX = areaInfo.XList[1];
+                        double rightBottomY = areaInfo.YList[1];
                         GraphicsRectangle myRectangle = new GraphicsRectangle(leftTopX, leftTopY, rightBottomX,
                             rightBottomY, drawingCanvas.LineWidth, drawingCanvas.ObjectColor, drawingCanvas.ActualScale);
                         areaInfo.GraphicsId = myRectangle.Id;
@@ -1528,11 +1528,11 @@ namespace PCB_Client
                         myRectangle.MarkerPosX = nameX + nameWidth / 2;
                         myRectangle.MarkerPosY = nameY + nameHeight / 2;
                         break;
-                    case 2:
-                        double ellipseLeft = (double)areaInfo.XList[0];
-                        double ellipseTop = (double)areaInfo.YList[0];
-                        double ellipseRight = (double)areaInfo.XList[1];
-                        double ellipseBottom = (double)areaInfo.YList[1];
+                    case (int)RegionType.Ellipse:
+                        double ellipseLeft = areaInfo.XList[0];
+                        double ellipseTop = areaInfo.YList[0];
+                        double ellipseRight = areaInfo.XList[1];
+                        double ellipseBottom = areaInfo.YList[1];
                         GraphicsEllipse myEllipse = new GraphicsEllipse(ellipseLeft, ellipseTop, ellipseRight,
                             ellipseBottom, drawingCanvas.LineWidth, drawingCanvas.ObjectColor, drawingCanvas.ActualScale);
                         areaInfo.GraphicsId = myEllipse.Id;
@@ -1574,7 +1574,7 @@ namespace PCB_Client
                         myEllipse.MarkerPosX = nameX + nameWidth / 2;
                         myEllipse.MarkerPosY = nameY + nameHeight / 2;
                         break;
-                    case 3:
+                    case (int)RegionType.PolyLine:
                         Point[] points = new Point[areaInfo.XList.Count];
                         for (int j = 0; j < areaInfo.XList.Count; j++)
                         {
@@ -1652,7 +1652,7 @@ namespace PCB_Client
                 }
                 GetAreaTemperatureInfo(areaInfo);
                 string text = string.Empty;
-                if (areaInfo.Type != 5)
+                if (areaInfo.Type != (int)RegionType.Point)
                 {
                     string max = areaInfo.MaxTemp < -100 ? "----" : string.Format("{0:0.0}℃", areaInfo.MaxTemp);
                     text = string.Format("{0}\nMax : {1}", areaInfo.Name, max);
@@ -1829,8 +1829,8 @@ namespace PCB_Client
             // every per-area lookup and Point2Temperature.
             int size = _rawWidth * _rawHeight;
 
-            ushort[] testXList = new ushort[size];
-            ushort[] testYList = new ushort[size];
+            ushort[] pixelXList = new ushort[size];
+            ushort[] pixelYList = new ushort[size];
             afTemp = new float[size];
             // These arrays map each flat afTemp index back to its x and y, so the hottest and
             // coldest positions can be recovered after the scan.
@@ -1838,8 +1838,8 @@ namespace PCB_Client
             {
                 for (int j = 0; j < _rawWidth; j++)
                 {
-                    testXList[i * _rawWidth + j] = (ushort)j;
-                    testYList[i * _rawWidth + j] = (ushort)i;
+                    pixelXList[i * _rawWidth + j] = (ushort)j;
+                    pixelYList[i * _rawWidth + j] = (ushort)i;
                 }
             }
             // This fills afTemp with one temperature per raw pixel. GetIrInfo must already have
@@ -1871,11 +1871,11 @@ namespace PCB_Client
                 _baseModel.WideMinTemp = minTemp;
                 if (maxPos > -1 && maxPos < size)
                 {
-                    _maxPos = new Point(testXList[maxPos], testYList[maxPos]);
+                    _maxPos = new Point(pixelXList[maxPos], pixelYList[maxPos]);
                 }
                 if (minPos > -1 && minPos < size)
                 {
-                    _minPos = new Point(testXList[minPos], testYList[minPos]);
+                    _minPos = new Point(pixelXList[minPos], pixelYList[minPos]);
                 }
             }
         }
@@ -1900,7 +1900,7 @@ namespace PCB_Client
             // A spot (type 5) is measured over itself and its four direct neighbours that fall
             // inside the display image, so a single noisy pixel has less weight. That gives up to
             // five samples; an edge spot gets fewer.
-            if (areaInfo.Type == 5)
+            if (areaInfo.Type == (int)RegionType.Point)
             {
                 if (areaInfo.Points[0].X - 1 >= 0)
                 {
@@ -1927,8 +1927,8 @@ namespace PCB_Client
                     AreaPoints.Add(pt);
                 });
             }
-            ushort[] testXList = new ushort[AreaPoints.Count];
-            ushort[] testYList = new ushort[AreaPoints.Count];
+            ushort[] rawXList = new ushort[AreaPoints.Count];
+            ushort[] rawYList = new ushort[AreaPoints.Count];
             float[] tempList = new float[AreaPoints.Count];
             // Scale from display pixels to raw sensor pixels, computed as _imgWidth / _rawWidth.
             // For example, a 640-wide display over a 320-wide sensor gives 2, so display x 100
@@ -1948,19 +1948,19 @@ namespace PCB_Client
                 // The raw column is shifted left by the fusion IR offset read in GetFusionInfo, so
                 // the point lines up with the sensor grid when the infrared image is placed inside
                 // a wider visible frame.
-                testXList[i] = (ushort)(AreaPoints[i].X / kImg2Raw - _irOffsetX);
-                if (testXList[i] < 0 || testXList[i] > _rawWidth -1)
+                rawXList[i] = (ushort)(AreaPoints[i].X / kImg2Raw - _irOffsetX);
+                if (rawXList[i] < 0 || rawXList[i] > _rawWidth -1)
                 {
                     continue;
                 }
-                testYList[i] = (ushort)(AreaPoints[i].Y / kImg2Raw);
-                if (testYList[i] > _rawHeight - 1)
+                rawYList[i] = (ushort)(AreaPoints[i].Y / kImg2Raw);
+                if (rawYList[i] > _rawHeight - 1)
                 {
                     continue;
                 }
                 // afTemp is laid out row-major: index = row * _rawWidth + column. For example, row
                 // 2 and column 5 on a 320-wide sensor gives 645.
-                int pos = testYList[i] * _rawWidth + testXList[i];
+                int pos = rawYList[i] * _rawWidth + rawXList[i];
                 if (pos < 0 || pos >= afTemp.Length)
                 {
                     continue;
@@ -2465,13 +2465,13 @@ namespace PCB_Client
                         switch (pstObject.enType)
                         {
                             case SDK_SHAPE_TYPE.SDK_SHAPEID_SPOT:
-                                areaInfo.Type = 5;
+                                areaInfo.Type = (int)RegionType.Point;
                                 SDK_SPOT spot = (SDK_SPOT)BytesToStruct(pstObject.stockData.abData, typeof(SDK_SPOT));
                                 areaInfo.XList.Add(spot.usX);
                                 areaInfo.YList.Add(spot.usY);
                                 break;
                             case SDK_SHAPE_TYPE.SDK_SHAPEID_BOX:
-                                areaInfo.Type = 1;
+                                areaInfo.Type = (int)RegionType.Rect;
                                 SDK_BOX box = (SDK_BOX)BytesToStruct(pstObject.stockData.abData, typeof(SDK_BOX));
                                 areaInfo.XList.Add((double)box.usX);
                                 // The file stores a box as origin plus size, while areas keep
@@ -2484,7 +2484,7 @@ namespace PCB_Client
                             case SDK_SHAPE_TYPE.SDK_SHAPEID_OTHERS:
                                 ushort[] others = new ushort[16];
                                 Buffer.BlockCopy(pstObject.stockData.abData, 0, others, 0, 32);
-                                if ((others[0] != 0 && others[0] != 2 && others[0] != 3) || others[1] < 2 || others[1] > 7)
+                                if ((others[0] != (int)RegionType.Line && others[0] != (int)RegionType.Ellipse && others[0] != (int)RegionType.PolyLine) || others[1] < 2 || others[1] > 7)
                                 {
                                     continue;
                                 }
@@ -2536,15 +2536,15 @@ namespace PCB_Client
                     pstObjectList[i].stockData.abData = new byte[32];
                     switch (areaInfo.Type)
                     {
-                        case 5:
+                        case (int)RegionType.Point:
                             pstObjectList[i].enType = SDK_SHAPE_TYPE.SDK_SHAPEID_SPOT;
                             SDK_SPOT spot = new SDK_SPOT();
                             spot.usX = (ushort)areaInfo.XList[0];
                             spot.usY = (ushort)(areaInfo.YList[0]);
-                            byte[] curBytes = StructToBytes(spot);
-                            Array.Copy(curBytes, pstObjectList[i].stockData.abData, curBytes.Length);
+                            byte[] spotBytes = StructToBytes(spot);
+                            Array.Copy(spotBytes, pstObjectList[i].stockData.abData, spotBytes.Length);
                             break;
-                        case 1:
+                        case (int)RegionType.Rect:
                             pstObjectList[i].enType = SDK_SHAPE_TYPE.SDK_SHAPEID_BOX;
                             SDK_BOX box = new SDK_BOX();
                             box.usX = (ushort)(areaInfo.XList[0]);
@@ -2553,8 +2553,8 @@ namespace PCB_Client
                             // GetMeasureInfo.
                             box.usWidth = (ushort)(areaInfo.XList[1] - areaInfo.XList[0]);
                             box.usHeight = (ushort)(areaInfo.YList[1] - areaInfo.YList[0]);
-                            byte[] curBytes1 = StructToBytes(box);
-                            Array.Copy(curBytes1, pstObjectList[i].stockData.abData, curBytes1.Length);
+                            byte[] boxBytes = StructToBytes(box);
+                            Array.Copy(boxBytes, pstObjectList[i].stockData.abData, boxBytes.Length);
                             break;
                         default:
                             pstObjectList[i].enType = SDK_SHAPE_TYPE.SDK_SHAPEID_OTHERS;
@@ -2572,8 +2572,8 @@ namespace PCB_Client
                     pstObjectList[i].stLabel.acName = areaInfo.Name;
                     pstObjectList[i].stLabel.usX = (ushort)areaInfo.NameX;
                     pstObjectList[i].stLabel.usY = (ushort)areaInfo.NameY;
-                    byte[] curBytes2 = StructToBytes(pstObjectList[i]);
-                    Array.Copy(curBytes2, 0, szByte, i * len, curBytes2.Length);
+                    byte[] objectBytes = StructToBytes(pstObjectList[i]);
+                    Array.Copy(objectBytes, 0, szByte, i * len, objectBytes.Length);
                 }
                 hObjects = GCHandle.Alloc(szByte, GCHandleType.Pinned);
                 measure.pstObject = hObjects.AddrOfPinnedObject();

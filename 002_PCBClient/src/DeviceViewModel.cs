@@ -593,8 +593,7 @@ namespace PCB_Client
         {
             // The Tag must always hold a boxed int here. The constructor never sets it, but the
             // timer only starts after a down command has set it.
-            int flag = (int)_keyTimer.Tag;
-            switch (flag)
+            switch ((int)_keyTimer.Tag)
             {
                 case 1:
                     {
@@ -710,7 +709,7 @@ namespace PCB_Client
             Trace.WriteLine("可见光回调函数");
             switch (wParam)
             {
-                case 1:
+                case (int)LAUMSGEnum.LAUMSG_LINKMSG:
                     {
                         switch (lParam)
                         {
@@ -719,11 +718,10 @@ namespace PCB_Client
                                 // The render window must be attached before the image visibility
                                 // is set, because both act on this connection's handle.
                                 MelvanoIrHelper.VSNET_ClientSetWnd(hHandle, VisibleLightWndHandle);
-                                int val = _irparam.PatternIndex;
                                 // The visible stream is shown only when PatternIndex is not 0.
                                 // IrMessageCallback applies the opposite rule, so exactly one of
                                 // the two streams renders directly.
-                                if (val == 0)//红外模式
+                                if (_irparam.PatternIndex == 0)//红外模式
                                 {
                                     MelvanoIrHelper.VSNET_ClientSetImageShow(hHandle, false);
                                 }
@@ -869,22 +867,22 @@ namespace PCB_Client
                         }
                     }
                     break;
-                case 2:
+                case (int)LAUMSGEnum.LAUMSG_VIDEOMOTION:
                     Trace.WriteLine("video motion alarm\n");
                     break;
-                case 3:
+                case (int)LAUMSGEnum.LAUMSG_VIDEOLOST:
                     Trace.WriteLine("video lost alarm\n");
                     break;
-                case 4:
+                case (int)LAUMSGEnum.LAUMSG_ALARM:
                     Trace.WriteLine("sensor alarm\n");
                     break;
-                case 5:
+                case (int)LAUMSGEnum.LAUMSG_OUTPUTSTATUS:
                     Trace.WriteLine("alarmout status\n");
                     break;
-                case 6:
+                case (int)LAUMSGEnum.LAUMSG_CURSWITCHCHAN:
                     Trace.WriteLine("curswitch\n");
                     break;
-                case 7:
+                case (int)LAUMSGEnum.LAUMSG_HIDEALARM:
                     Trace.WriteLine("video hiden alarm\n");
                     break;
                 default:
@@ -904,7 +902,7 @@ namespace PCB_Client
             Trace.WriteLine("红外回调函数");
             switch (wParam)
             {
-                case 1:
+                case (int)LAUMSGEnum.LAUMSG_LINKMSG:
                     {
                         switch (lParam)
                         {
@@ -914,8 +912,7 @@ namespace PCB_Client
                                 // below. Listeners that read parameters go through opthandle.
                                 ClientMessageOpen();
                                 ClientJpegCapStart();
-                                int val = _irparam.PatternIndex;
-                                if (val == 0)//红外模式
+                                if (_irparam.PatternIndex == 0)//红外模式
                                 {
                                     // The infrared stream renders only in infrared mode
                                     // (PatternIndex 0). This is the inverse of the visible-stream
@@ -1065,22 +1062,22 @@ namespace PCB_Client
                         }
                     }
                     break;
-                case 2:
+                case (int)LAUMSGEnum.LAUMSG_VIDEOMOTION:
                     Trace.WriteLine("video motion alarm\n");
                     break;
-                case 3:
+                case (int)LAUMSGEnum.LAUMSG_VIDEOLOST:
                     Trace.WriteLine("video lost alarm\n");
                     break;
-                case 4:
+                case (int)LAUMSGEnum.LAUMSG_ALARM:
                     Trace.WriteLine("sensor alarm\n");
                     break;
-                case 5:
+                case (int)LAUMSGEnum.LAUMSG_OUTPUTSTATUS:
                     Trace.WriteLine("alarmout status\n");
                     break;
-                case 6:
+                case (int)LAUMSGEnum.LAUMSG_CURSWITCHCHAN:
                     Trace.WriteLine("curswitch\n");
                     break;
-                case 7:
+                case (int)LAUMSGEnum.LAUMSG_HIDEALARM:
                     Trace.WriteLine("video hiden alarm\n");
                     break;
                 default:
@@ -1125,7 +1122,7 @@ namespace PCB_Client
                     // 背景
                     textTemp = this.MouseTemperature < -100.0 ? "----" : string.Format("{0:0.0}℃", this.MouseTemperature);
                     gs.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(200, 145, 143, 132)),
-                       new System.Drawing.RectangleF((float)(x * fx), (float)(y * fy), (float)(45.0f * fx), (float)(12.0f * fy)));
+                       new System.Drawing.RectangleF((float)(x * fx), (float)(y * fy), 45.0f * fx, 12.0f * fy));
 
                     // 前景
                     using (System.Drawing.Font fontTemp = new System.Drawing.Font("Arial", 8.0f * fx, System.Drawing.FontStyle.Bold))
@@ -1151,7 +1148,7 @@ namespace PCB_Client
                     {
                         double x = 0.0;//区域文字显示X坐标
                         double y = 0.0;//区域文字显示Y坐标
-                        string ss = string.Empty;//区域文字
+                        string regionText = string.Empty;//区域文字
                         switch (item.Type)
                         {
                             case (int)RegionType.Rect:
@@ -1164,7 +1161,7 @@ namespace PCB_Client
                                 // 显示区域最高温度
                                 {
                                     string MaxTemp = item.MaxTemp < -100.0 ? "----" : string.Format("{0:0.0}℃", item.MaxTemp);
-                                    ss += string.Format("{0}\nMax : {1}", item.Name, MaxTemp);
+                                    regionText += string.Format("{0}\nMax : {1}", item.Name, MaxTemp);
                                 }
                                 // A 2-pixel white outline under a 1-pixel black outline keeps the
                                 // region visible on both light and dark palettes.
@@ -1174,51 +1171,51 @@ namespace PCB_Client
                                     (float)(item.XList[0] * fx), (float)(item.YList[0] * fy), (float)((item.XList[1] - item.XList[0]) * fx), (float)((item.YList[1] - item.YList[0]) * fy));
                                 break;
                             case (int)RegionType.Point:
-                                double tmpx = item.XList[0] * fx;
-                                double tmpy = item.YList[0] * fy;
+                                double centerX = item.XList[0] * fx;
+                                double centerY = item.YList[0] * fy;
                                 // The marker radius is 5 image pixels scaled to the control. For
                                 // example, with fx = 2 the circle has a 10-pixel radius, and the
                                 // crosshair arms reach 20 pixels plus 2 from the centre.
                                 float r = 5.0f * fx;
-                                x = (tmpx + 45) > ControlWidth ? (ControlWidth - 90) : (tmpx - 45);
-                                y = (tmpy - (2.0f * r) - 40) < 0.0 ? (tmpy + (2.0f * r)) : (tmpy - (2.0f * r) - 40);
+                                x = (centerX + 45) > ControlWidth ? (ControlWidth - 90) : (centerX - 45);
+                                y = (centerY - (2.0f * r) - 40) < 0.0 ? (centerY + (2.0f * r)) : (centerY - (2.0f * r) - 40);
                                 // 显示区域平均温度
                                 {
                                     // The "----" test looks at MaxTemp, while the value shown is
                                     // AvgTemp.
                                     string AvgTemp = item.MaxTemp < -100.0 ? "----" : string.Format("{0:0.0}℃", item.AvgTemp);
-                                    ss += string.Format("{0}\nAvg : {1}", item.Name, AvgTemp);
+                                    regionText += string.Format("{0}\nAvg : {1}", item.Name, AvgTemp);
                                 }
                                 {
-                                    int ax = 3;
-                                    gs.DrawEllipse(new System.Drawing.Pen(System.Drawing.Brushes.White, (float)ax),
-                                        (float)(tmpx - r), (float)(tmpy - r), (float)(2.0f * r), (float)(2.0f * r));
+                                    int outlineWidth = 3;
+                                    gs.DrawEllipse(new System.Drawing.Pen(System.Drawing.Brushes.White, (float)outlineWidth),
+                                        (float)(centerX - r), (float)(centerY - r), 2.0f * r, 2.0f * r);
                                     gs.DrawEllipse(new System.Drawing.Pen(System.Drawing.Brushes.Black, 1.0f),
-                                        (float)(tmpx - r), (float)(tmpy - r), (float)(2.0f * r), (float)(2.0f * r));
+                                        (float)(centerX - r), (float)(centerY - r), 2.0f * r, 2.0f * r);
 
-                                    System.Drawing.Point p1 = new System.Drawing.Point((int)(tmpx - (r * 2.0f)) - 2, (int)tmpy);
-                                    System.Drawing.Point p2 = new System.Drawing.Point((int)(tmpx - r), (int)tmpy);
-                                    gs.DrawLine(new System.Drawing.Pen(System.Drawing.Brushes.White, (float)ax), p1, p2);
+                                    System.Drawing.Point p1 = new System.Drawing.Point((int)(centerX - (r * 2.0f)) - 2, (int)centerY);
+                                    System.Drawing.Point p2 = new System.Drawing.Point((int)(centerX - r), (int)centerY);
+                                    gs.DrawLine(new System.Drawing.Pen(System.Drawing.Brushes.White, (float)outlineWidth), p1, p2);
                                     // Each black line is shortened by 2 pixels at its outer end,
                                     // so the white line shows as a border around its tip.
                                     p1.X += 2;
                                     gs.DrawLine(new System.Drawing.Pen(System.Drawing.Brushes.Black, 1.0f), p1, p2);
 
-                                    System.Drawing.Point p3 = new System.Drawing.Point((int)(tmpx + r), (int)tmpy);
-                                    System.Drawing.Point p4 = new System.Drawing.Point((int)(tmpx + (r * 2.0f)) + 2, (int)tmpy);
-                                    gs.DrawLine(new System.Drawing.Pen(System.Drawing.Brushes.White, (float)ax), p3, p4);
+                                    System.Drawing.Point p3 = new System.Drawing.Point((int)(centerX + r), (int)centerY);
+                                    System.Drawing.Point p4 = new System.Drawing.Point((int)(centerX + (r * 2.0f)) + 2, (int)centerY);
+                                    gs.DrawLine(new System.Drawing.Pen(System.Drawing.Brushes.White, (float)outlineWidth), p3, p4);
                                     p4.X -= 2;
                                     gs.DrawLine(new System.Drawing.Pen(System.Drawing.Brushes.Black, 1.0f), p3, p4);
 
-                                    System.Drawing.Point p5 = new System.Drawing.Point((int)tmpx, (int)(tmpy - (r * 2.0f)) - 2);
-                                    System.Drawing.Point p6 = new System.Drawing.Point((int)tmpx, (int)(tmpy - r));
-                                    gs.DrawLine(new System.Drawing.Pen(System.Drawing.Brushes.White, (float)ax), p5, p6);
+                                    System.Drawing.Point p5 = new System.Drawing.Point((int)centerX, (int)(centerY - (r * 2.0f)) - 2);
+                                    System.Drawing.Point p6 = new System.Drawing.Point((int)centerX, (int)(centerY - r));
+                                    gs.DrawLine(new System.Drawing.Pen(System.Drawing.Brushes.White, (float)outlineWidth), p5, p6);
                                     p5.Y += 2;
                                     gs.DrawLine(new System.Drawing.Pen(System.Drawing.Brushes.Black, 1.0f), p5, p6);
 
-                                    System.Drawing.Point p7 = new System.Drawing.Point((int)tmpx, (int)(tmpy + r));
-                                    System.Drawing.Point p8 = new System.Drawing.Point((int)tmpx, (int)(tmpy + (r * 2.0f)) + 2);
-                                    gs.DrawLine(new System.Drawing.Pen(System.Drawing.Brushes.White, (float)ax), p7, p8);
+                                    System.Drawing.Point p7 = new System.Drawing.Point((int)centerX, (int)(centerY + r));
+                                    System.Drawing.Point p8 = new System.Drawing.Point((int)centerX, (int)(centerY + (r * 2.0f)) + 2);
+                                    gs.DrawLine(new System.Drawing.Pen(System.Drawing.Brushes.White, (float)outlineWidth), p7, p8);
                                     p8.Y -= 2;
                                     gs.DrawLine(new System.Drawing.Pen(System.Drawing.Brushes.Black, 1.0f), p7, p8);
                                 }
@@ -1229,13 +1226,13 @@ namespace PCB_Client
 
                         // 区域文字显示背景
                         gs.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(200, 145, 143, 132)),
-                           new System.Drawing.RectangleF((float)x, (float)y, (float)90.0f, (float)40.0f));
-                        using (System.Drawing.Font fontName = new System.Drawing.Font("Arial", (float)10.0f, System.Drawing.FontStyle.Bold))
+                           new System.Drawing.RectangleF((float)x, (float)y, 90.0f, 40.0f));
+                        using (System.Drawing.Font fontName = new System.Drawing.Font("Arial", 10.0f, System.Drawing.FontStyle.Bold))
                         {
                             using (System.Drawing.Brush textBrush = new System.Drawing.SolidBrush(p.Color))
                             {
                                 // 显示区域名称
-                                gs.DrawString(ss, fontName, textBrush, (float)x + 1.0f, (float)y + 1.0f);
+                                gs.DrawString(regionText, fontName, textBrush, (float)x + 1.0f, (float)y + 1.0f);
                             }
                         }
                     }
@@ -1408,7 +1405,7 @@ namespace PCB_Client
                          {
                              this.RaisePropertyChanged("RImageSource");
                          }
-                         else if (VideoPlayerType == 1)
+                         else if (VideoPlayerType == VideoPlayerTypeEnum.IR)
                          {
                              this.RaisePropertyChanged("CImageSource");
                          }
@@ -1447,7 +1444,7 @@ namespace PCB_Client
         private CHANNEL_CLIENTINFO GetClientInfo(string m_sername, string username, string password, int m_chanel, string url,
                                       int buffnum, bool playstart, MessageCallBack callback)
         {
-            CHANNEL_CLIENTINFO mainInfo = new CHANNEL_CLIENTINFO()
+            return new CHANNEL_CLIENTINFO()
             {
                 m_sername = m_sername,//服务器名称
                 m_username = username,//用户名
@@ -1464,7 +1461,6 @@ namespace PCB_Client
                 context = IntPtr.Zero,
                 messagecallback = callback
             };
-            return mainInfo;
         }
 
         /// <summary>
@@ -1499,8 +1495,7 @@ namespace PCB_Client
             // channel 1 with 15.
             CHANNEL_CLIENTINFO mainInfo = GetClientInfo(servername, username, password, chanelid, url, 45, true, _hdMessageCallBack);
 
-            bool flag = StartVideoServer(mainInfo, ref hdhandle, 0);
-            return flag;
+            return StartVideoServer(mainInfo, ref hdhandle, 0);
         }
 
         /// <summary>
@@ -1529,8 +1524,7 @@ namespace PCB_Client
             int chanelid = 1;
             string url = _device.Url;
             CHANNEL_CLIENTINFO mainInfo = GetClientInfo(servername, username, password, chanelid, url, 15, true, _irMessageCallBack);
-            bool flag = StartVideoServer(mainInfo, ref irhandle, 1);
-            return flag;
+            return StartVideoServer(mainInfo, ref irhandle, 1);
         }
 
         /// <summary>
@@ -1760,7 +1754,7 @@ namespace PCB_Client
             int ret = 0;
             // Sent over the message channel, so StartClientMessage or an infrared connect must
             // have opened opthandle first. A return of 1 means success.
-            ret = MelvanoIrHelper.VSNET_ClientMessageOpt(opthandle, 4, 0, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
+            ret = MelvanoIrHelper.VSNET_ClientMessageOpt(opthandle, (int)OPTION_COMMAND.MESSAGE_CMD_RESET, 0, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
             bool flg = false;
             if (ret == 1)
             {
@@ -1772,47 +1766,46 @@ namespace PCB_Client
         public bool GetWholeParam(ref WHOLEPARAM info)
         {
             // The unmanaged buffer is freed on both the success path and the failure path.
-            int val = Marshal.SizeOf(typeof(WHOLEPARAM));
-            IntPtr val_0 = Marshal.AllocHGlobal(val);
-            int ret = MelvanoIrHelper.VSNET_ClientMessageOpt(opthandle, 6, 0, val_0, IntPtr.Zero, IntPtr.Zero);
+            int size = Marshal.SizeOf(typeof(WHOLEPARAM));
+            IntPtr buffer = Marshal.AllocHGlobal(size);
+            int ret = MelvanoIrHelper.VSNET_ClientMessageOpt(opthandle, (int)OPTION_COMMAND.MESSAGE_CMD_GETGLOBALPARAM, 0, buffer, IntPtr.Zero, IntPtr.Zero);
             if (ret == 1)
             {
-                info = (WHOLEPARAM)Marshal.PtrToStructure(val_0, typeof(WHOLEPARAM));
-                Marshal.FreeHGlobal(val_0);
+                info = (WHOLEPARAM)Marshal.PtrToStructure(buffer, typeof(WHOLEPARAM));
+                Marshal.FreeHGlobal(buffer);
                 return true;
             }
-            Marshal.FreeHGlobal(val_0);
+            Marshal.FreeHGlobal(buffer);
             return false;
         }
 
         public bool SetWholeParam(WHOLEPARAM info)
         {
-            int val = Marshal.SizeOf(typeof(WHOLEPARAM));
-            IntPtr val_0 = Marshal.AllocHGlobal(val);
+            int size = Marshal.SizeOf(typeof(WHOLEPARAM));
+            IntPtr buffer = Marshal.AllocHGlobal(size);
             // The struct is copied into unmanaged memory for the call. The copy is freed whatever
             // the result.
-            Marshal.StructureToPtr(info, val_0, false);
-            int ret = MelvanoIrHelper.VSNET_ClientMessageOpt(opthandle, 7, 0, val_0, IntPtr.Zero, IntPtr.Zero);
+            Marshal.StructureToPtr(info, buffer, false);
+            int ret = MelvanoIrHelper.VSNET_ClientMessageOpt(opthandle, (int)OPTION_COMMAND.MESSAGE_CMD_SETGLOBALPARAM, 0, buffer, IntPtr.Zero, IntPtr.Zero);
             bool flg = false;
             if (ret == 1)
             {
                 flg = true;
             }
-            Marshal.FreeHGlobal(val_0);
+            Marshal.FreeHGlobal(buffer);
             return flg;
         }
 
 
-        public bool SetZoomRect(VSNETRECT info, bool flag)
+        public bool SetZoomRect(VSNETRECT info, bool enable)
         {
             // Applies to the visible stream's handle, not the infrared one.
-            int ret = MelvanoIrHelper.VSNET_ClientSetZoomRect(hdhandle, ref info, flag);
-            bool flg = false;
+            int ret = MelvanoIrHelper.VSNET_ClientSetZoomRect(hdhandle, ref info, enable);
             if (ret == 1)
             {
                 return true;
             }
-            return flg;
+            return false;
         }
         //刷新窗口
         public void ReloadIrWindow(IntPtr WndIntPtr)
@@ -1829,9 +1822,9 @@ namespace PCB_Client
         /// <summary>
         /// 设置融合按钮
         /// </summary>
-        /// <param name="flg">true 启用 false 不启用</param>
+        /// <param name="enable">true 启用 false 不启用</param>
         /// <returns></returns>
-        public bool SetMsxEnable(bool flg)
+        public bool SetMsxEnable(bool enable)
         {
             // Fusion uses both handles, but only the infrared handle is checked here.
             if (irhandle < 0)
@@ -1839,7 +1832,7 @@ namespace PCB_Client
                 return false;
             }
             int ret = 0;
-            if (flg)
+            if (enable)
             {
                 ret = MelvanoIrHelper.VSNET_ClientFuseStart(irhandle, hdhandle);
             }
@@ -1901,8 +1894,8 @@ namespace PCB_Client
             }
             // Convert.ToByte rounds to the nearest integer and throws OverflowException outside 0
             // to 255. The caller must keep the strength in that range.
-            byte val = System.Convert.ToByte(strengthvalue);
-            int ret = MelvanoIrHelper.VSNET_ClientSetFusionStrength(irhandle, val);
+            byte strength = System.Convert.ToByte(strengthvalue);
+            int ret = MelvanoIrHelper.VSNET_ClientSetFusionStrength(irhandle, strength);
             if (ret == 0)
             {
                 return false;
@@ -1969,24 +1962,24 @@ namespace PCB_Client
 
         public bool SetColorPalette(int palettevalue)
         {
-            DEV_PALETTE_MODE tmp;
+            DEV_PALETTE_MODE paletteMode;
             switch (palettevalue)
             {
                 // Unknown values fall back to the fusion palette, the same result as value 1.
                 case 0:
-                    tmp = DEV_PALETTE_MODE.DEV_PALETE_WHITEHOT;
+                    paletteMode = DEV_PALETTE_MODE.DEV_PALETE_WHITEHOT;
                     break;
                 case 1:
-                    tmp = DEV_PALETTE_MODE.DEV_PALETE_FUSION;
+                    paletteMode = DEV_PALETTE_MODE.DEV_PALETE_FUSION;
                     break;
                 case 2:
-                    tmp = DEV_PALETTE_MODE.DEV_PALETE_RAINBOW;
+                    paletteMode = DEV_PALETTE_MODE.DEV_PALETE_RAINBOW;
                     break;
                 default:
-                    tmp = DEV_PALETTE_MODE.DEV_PALETE_FUSION;
+                    paletteMode = DEV_PALETTE_MODE.DEV_PALETE_FUSION;
                     break;
             }
-            int ret = MelvanoIrHelper.VSNET_ClientSetPaletteMode(irhandle, tmp);
+            int ret = MelvanoIrHelper.VSNET_ClientSetPaletteMode(irhandle, paletteMode);
             if (ret == 0)
             {
                 return false;
@@ -2070,8 +2063,7 @@ namespace PCB_Client
             // visited yet.
             for (int i = AreaList.Count - 1; i > -1; i--)
             {
-                var flag = tmpAreaList.Any(m => m.Id == AreaList[i].Id);
-                if (!flag)
+                if (!tmpAreaList.Any(m => m.Id == AreaList[i].Id))
                 {
                     _thread.RemoveArea(AreaList[i]);
                 }
@@ -2098,9 +2090,9 @@ namespace PCB_Client
                         AreaList[index].Name = tmpAreaList[i].Name;
                     }
                     //移动数据重新计算
-                    bool sxRet = new HashSet<double>(tmpAreaList[i].XList).SetEquals(AreaList[index].XList);
-                    bool syRet = new HashSet<double>(tmpAreaList[i].YList).SetEquals(AreaList[index].YList);
-                    if (!sxRet || !syRet)
+                    bool sameX = new HashSet<double>(tmpAreaList[i].XList).SetEquals(AreaList[index].XList);
+                    bool sameY = new HashSet<double>(tmpAreaList[i].YList).SetEquals(AreaList[index].YList);
+                    if (!sameX || !sameY)
                     {
                         _thread.ModifyArea(tmpAreaList[i]);
                     }
@@ -2120,7 +2112,7 @@ namespace PCB_Client
         private bool AddWatermark(string filename)
         {
             FormatConvertedBitmap fcb = null;
-            IntPtr point = IntPtr.Zero;
+            IntPtr bytesPtr = IntPtr.Zero;
             IntPtr pvhandle = IntPtr.Zero;
             GCHandle bytesHandle = default(GCHandle);
             try
@@ -2139,32 +2131,32 @@ namespace PCB_Client
                             // The buffer size uses the row stride, not the width, because rows may
                             // be padded. For example, a stride of 960 and a height of 240 give
                             // 230400 bytes.
-                            byte[] arr = new byte[imginfo.usStride * imginfo.usHeight];
+                            byte[] pixels = new byte[imginfo.usStride * imginfo.usHeight];
                             if (imginfo.pucData != IntPtr.Zero)
                             {
-                                Marshal.Copy(imginfo.pucData, arr, 0, arr.Length);
+                                Marshal.Copy(imginfo.pucData, pixels, 0, pixels.Length);
                                 // The image is treated as 24-bit BGR. WritePixels is given the
                                 // device's usStride as the source stride, so padded rows line up.
                                 WriteableBitmap wbp = new WriteableBitmap((int)imginfo.usWidth, (int)imginfo.usHeight, 96, 96, PixelFormats.Bgr24, null);
                                 wbp.Lock();
-                                wbp.WritePixels(new Int32Rect(0, 0, wbp.PixelWidth, wbp.PixelHeight), arr, imginfo.usStride, 0);
+                                wbp.WritePixels(new Int32Rect(0, 0, wbp.PixelWidth, wbp.PixelHeight), pixels, imginfo.usStride, 0);
                                 wbp.Unlock();
 
                                 // The watermark is loaded by a relative path, so it resolves
                                 // against the current working directory.
                                 BitmapSource markSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(@"Image\watermark.png", UriKind.Relative));
 
-                                RenderTargetBitmap rbp = new RenderTargetBitmap((int)wbp.PixelWidth, (int)wbp.PixelHeight, wbp.DpiX, wbp.DpiY, PixelFormats.Default);
+                                RenderTargetBitmap rbp = new RenderTargetBitmap(wbp.PixelWidth, wbp.PixelHeight, wbp.DpiX, wbp.DpiY, PixelFormats.Default);
                                 DrawingVisual drawingVisual = new DrawingVisual();
                                 DrawingContext drawingContext = drawingVisual.RenderOpen();
                                 drawingContext.DrawImage(wbp, new Rect(0, 0, wbp.Width, wbp.Height));
-                                double imageWidth = 10;
+                                double markX = 10;
                                 // Places the watermark at the bottom-left, 10 units from the left
                                 // and bottom edges. For example, a 240-high image with a 40-high
                                 // mark puts its top at 190.
-                                double imageHeight = wbp.Height - markSource.Height - 10;
+                                double markY = wbp.Height - markSource.Height - 10;
                                 //绘制图片
-                                drawingContext.DrawImage(markSource, new Rect(imageWidth, imageHeight, markSource.Width, markSource.Height));
+                                drawingContext.DrawImage(markSource, new Rect(markX, markY, markSource.Width, markSource.Height));
                                 drawingContext.Close();
 
                                 rbp.Render(drawingVisual);
@@ -2178,13 +2170,13 @@ namespace PCB_Client
                                 fcb.CopyPixels(bytes, fcb.PixelWidth * 3, 0);
                                 // Pinned until the finally below, so the SDK reads a fixed address.
                                 bytesHandle = GCHandle.Alloc(bytes, GCHandleType.Pinned);
-                                point = bytesHandle.AddrOfPinnedObject();
+                                bytesPtr = bytesHandle.AddrOfPinnedObject();
                                 // The width and height are narrowed to ushort, so images larger
                                 // than 65535 pixels in either dimension would wrap.
                                 imginfo.usWidth = (ushort)rbp.PixelWidth;
                                 imginfo.usHeight = (ushort)rbp.PixelHeight;
                                 imginfo.usStride = (ushort)(rbp.PixelWidth * 3);
-                                imginfo.pucData = point;
+                                imginfo.pucData = bytesPtr;
                                 int sizeI = Marshal.SizeOf(typeof(SDK_EXT_IMG));
                                 IntPtr pI = Marshal.AllocHGlobal(sizeI);
                                 Marshal.StructureToPtr(imginfo, pI, false);
@@ -2206,8 +2198,7 @@ namespace PCB_Client
                                         {
                                             // The SDK handle is destroyed here after the write;
                                             // on any other path the finally below destroys it.
-                                            int flag = IrAnalysisSDK.IR_SDK_Detory(ref pvhandle);
-                                            if (0 == flag)
+                                            if (0 == IrAnalysisSDK.IR_SDK_Detory(ref pvhandle))
                                             {
                                                 pvhandle = IntPtr.Zero;
                                             }
@@ -2225,7 +2216,7 @@ namespace PCB_Client
                     }
                 }
             }
-            catch (Exception ex1)
+            catch (Exception)
             {
                 return false;
             }

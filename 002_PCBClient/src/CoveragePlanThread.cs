@@ -42,7 +42,7 @@ namespace PCB_Client
         /// </summary>
         private double GetHardDiskSpace(string str_HardDiskName)//pragma 磁盘总空间
         {
-            double freeSpace = -1;
+            double totalSpace = -1;
             str_HardDiskName = str_HardDiskName + ":\\";
             try
             {
@@ -51,11 +51,11 @@ namespace PCB_Client
                 {
                     if (drive.Name == str_HardDiskName)
                     {
-                        freeSpace = drive.TotalSize * 1.0 / (long)1024 / 1024 / 1024;
+                        totalSpace = drive.TotalSize * 1.0 / (long)1024 / 1024 / 1024;
                         break;
                     }
                 }
-                return freeSpace;
+                return totalSpace;
             }
             catch (Exception e)
             {
@@ -182,11 +182,9 @@ namespace PCB_Client
                           where fit.fi.CreationTime >= start && fit.fi.CreationTime < end
                           select fit.fi;
                 
-                int count;
-
                 // The query is lazy. Count() and foreach each enumerate it again, reading
                 // CreationTime again.
-                if ((count = fis.Count()) > 0)
+                if (fis.Count() > 0)
                 {
                     Console.WriteLine("Count = {0}", fis.Count());
                     foreach (var file in fis)
@@ -219,11 +217,11 @@ namespace PCB_Client
             coverTimer.Start();
             while (true)
             {
-                bool ret = false;
+                bool cancelLockTaken = false;
                 try
                 {
                     //并发安全
-                    Monitor.Enter(cancelLock, ref ret);
+                    Monitor.Enter(cancelLock, ref cancelLockTaken);
                     if (isExitFlag == true)//线程退出标志
                     {
                         coverTimer.Stop();
@@ -232,7 +230,7 @@ namespace PCB_Client
                 }
                 finally
                 {
-                    if (ret)
+                    if (cancelLockTaken)
                     {
                         Monitor.Exit(cancelLock);
                     }
@@ -240,26 +238,26 @@ namespace PCB_Client
                 // 600000 ms = 10 minutes between size checks.
                 if (coverTimer.Elapsed.TotalMilliseconds > 600000) //大于10min
                 {
-                    double temp = 0;
-                    bool retA = false;
+                    double usedSpace = 0;
+                    bool setLockTaken = false;
                     //设置
                     try
                     {
-                        Monitor.Enter(setLock, ref retA);
+                        Monitor.Enter(setLock, ref setLockTaken);
                         // Bytes to MB, matching the units of space and totalspace.
-                        temp = GetDirectoryLength(dirPath) / 1024.0 / 1024.0;//计算已使用过的大小
+                        usedSpace = GetDirectoryLength(dirPath) / 1024.0 / 1024.0;//计算已使用过的大小
                         totalspace = GetHardDiskSpace(dirPath.Substring(0, 1).ToUpper()) * 1024;
                     }
                     finally
                     {
-                        if (retA)
+                        if (setLockTaken)
                         {
                             Monitor.Exit(setLock);
                         }
                     }
                     // Example: a 500 GB drive gives totalspace 512000. With space 5000, cleanup
                     // runs once more than 507000 MB is used.
-                    if (temp > totalspace - space)
+                    if (usedSpace > totalspace - space)
                     {
                         DateTime begin = findFileCreationTime(dirPath);
                         // Nothing dated was found. Wait a full interval before trying again.
@@ -271,9 +269,9 @@ namespace PCB_Client
                         }
                         // The day bounds are built from the oldest file's date, so one pass
                         // removes at most that one day.
-                        DateTime end = new DateTime(begin.Year, begin.Month, begin.Day, 0, 0, 0);
-                        DateTime start = new DateTime(begin.Year, begin.Month, begin.Day).AddDays(1);
-                        deleteFiles(end, start, dirPath);	//删除				
+                        DateTime dayStart = new DateTime(begin.Year, begin.Month, begin.Day, 0, 0, 0);
+                        DateTime dayEnd = new DateTime(begin.Year, begin.Month, begin.Day).AddDays(1);
+                        deleteFiles(dayStart, dayEnd, dirPath);	//删除				
                     }
                     coverTimer.Restart();
                 }
@@ -344,10 +342,10 @@ namespace PCB_Client
         public void Stop()
         {
             //进入临界区
-            bool ret = false;
+            bool lockTaken = false;
             try
             {
-                Monitor.Enter(cancelLock, ref ret);
+                Monitor.Enter(cancelLock, ref lockTaken);
                 //修改退出标志
                 this.isExitFlag = true;
                 //唤醒所有等待cancelLock的线程
@@ -355,7 +353,7 @@ namespace PCB_Client
             }
             finally
             {
-                if (ret)
+                if (lockTaken)
                 {
                     Monitor.Exit(cancelLock);
                 }
@@ -369,15 +367,15 @@ namespace PCB_Client
         public void SetDirectoryPath(string path)
         {
             //设置
-            bool ret = false;
+            bool lockTaken = false;
             try
             {
-                Monitor.Enter(setLock, ref ret);
+                Monitor.Enter(setLock, ref lockTaken);
                 dirPath = path;
             }
             finally
             {
-                if (ret)
+                if (lockTaken)
                 {
                     Monitor.Exit(setLock);
                 }
@@ -387,15 +385,15 @@ namespace PCB_Client
         public void SetSpace(double size)
         {
             //设置
-            bool ret = false;
+            bool lockTaken = false;
             try
             {
-                Monitor.Enter(setLock, ref ret);
+                Monitor.Enter(setLock, ref lockTaken);
                 space = size;
             }
             finally
             {
-                if (ret)
+                if (lockTaken)
                 {
                     Monitor.Exit(setLock);
                 }

@@ -220,7 +220,7 @@ namespace PCB_Client
 				_deviceVM.IsChangedAutoWide = false;
 				_deviceVM.SetAGCParam(_irparam.WideTempAuto, _irparam.WideUpperTemp, _irparam.WideLowerTemp);
 			}
-			else if (_deviceVM.VideoPlayerType == 1)
+			else if (_deviceVM.VideoPlayerType == VideoPlayerTypeEnum.IR)
 			{
 				if (!_analysisVM.IsLoadPic)
 				{
@@ -446,7 +446,7 @@ namespace PCB_Client
 				// 直连视频，根据连续模式与手动模式的布尔值，确定是否调整最高最低温度
 				_deviceVM.SetAGCParam(_irparam.WideTempAuto, _irparam.WideUpperTemp, _irparam.WideLowerTemp);
 			}
-			else if (_deviceVM.VideoPlayerType == 1)
+			else if (_deviceVM.VideoPlayerType == VideoPlayerTypeEnum.IR)
 			{
 				if (!_analysisVM.IsLoadPic)
 				{
@@ -523,7 +523,7 @@ namespace PCB_Client
 			sgd.FileName = DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss");
 			var Result = sgd.ShowDialog();
 			// Cancel or close returns false or null, and then nothing is captured.
-			if (Result.HasValue && Result == (bool?)true)
+			if (Result.HasValue && Result == true)
 			{
 				_deviceVM.CaptureIrPicture(sgd.FileName.ToString());
 			}
@@ -554,7 +554,7 @@ namespace PCB_Client
 			sgd.RestoreDirectory = true;
 			sgd.FileName = DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss");
 			var Result = sgd.ShowDialog();
-			if (Result.HasValue && Result == (bool?)true)
+			if (Result.HasValue && Result == true)
 			{
 				_deviceVM.ClientJpegCapSingle(sgd.FileName.ToString());
 			}
@@ -647,7 +647,7 @@ namespace PCB_Client
 					_deviceVM.IsChangedAutoWide = false;
 					_deviceVM.SetAGCParam(_irparam.WideTempAuto, _irparam.WideUpperTemp, _irparam.WideLowerTemp);
 				}
-				else if (_deviceVM.VideoPlayerType == 1)
+				else if (_deviceVM.VideoPlayerType == VideoPlayerTypeEnum.IR)
 				{
 					if (!_analysisVM.IsLoadPic)
 					{
@@ -762,8 +762,7 @@ namespace PCB_Client
 
 							// The palette is always set to 1. The file's Palette element is not
 							// read here.
-							var pal = 1;// 伪彩
-							_irparam.Palette = pal;
+							_irparam.Palette = 1;// 伪彩
 
 							var fusionStr = info.Element("StrengthValue").Value;// 融合
 							double fusion = 0;

@@ -120,26 +120,26 @@ namespace PCB_Client
         {
             try {
                 string conState = string.Empty;
-                int I = 0;
+                int connectionDescription = 0;
                 //Description存放的是上网方式,返回0,无网络,负责存放网络连接状态.函数会根据上网方式给Description赋值.  
-                if (!InternetGetConnectedState(out I, 0))
+                if (!InternetGetConnectedState(out connectionDescription, 0))
                 {
                     return false;
                 } else
                 {
-                    if ((I & INTERNET_CONNECTION_PROXY) != 0)
+                    if ((connectionDescription & INTERNET_CONNECTION_PROXY) != 0)
                     {
                         conState += " 采用代理上网  \n";
                     }
-                    if ((I & INTERNET_CONNECTION_MODEM) != 0)
+                    if ((connectionDescription & INTERNET_CONNECTION_MODEM) != 0)
                     {
                         conState += " 采用调治解调器上网 \n";
                     }
-                    if ((I & INTERNET_CONNECTION_LAN) != 0)
+                    if ((connectionDescription & INTERNET_CONNECTION_LAN) != 0)
                     {
                         conState += " 采用网卡上网  \n";
                     }
-                    if ((I & INTERNET_CONNECTION_MODEM_BUSY) != 0)
+                    if ((connectionDescription & INTERNET_CONNECTION_MODEM_BUSY) != 0)
                     {
                         conState += " MODEM被其他非INTERNET连接占用  \n";
                     }
@@ -467,15 +467,15 @@ namespace PCB_Client
                     {
                         return;
                     }
-                    double upperTemp = model.IrParamModel.WideLowerTemp;
-                    upperTemp++;
+                    double raisedLowerTemp = model.IrParamModel.WideLowerTemp;
+                    raisedLowerTemp++;
                     // The lower limit stays at least 1 degree below the upper limit. For example,
                     // with an upper limit of 40 and a lower limit of 39, the value stays at 39.
-                    if (upperTemp > model.IrParamModel.WideUpperTemp - 1)
+                    if (raisedLowerTemp > model.IrParamModel.WideUpperTemp - 1)
                     {
-                        upperTemp = model.IrParamModel.WideUpperTemp - 1;
+                        raisedLowerTemp = model.IrParamModel.WideUpperTemp - 1;
                     }
-                    model.IrParamModel.WideLowerTemp = upperTemp;
+                    model.IrParamModel.WideLowerTemp = raisedLowerTemp;
                     break;
                 //减小温宽下限
                 case 1:
@@ -588,7 +588,7 @@ namespace PCB_Client
             model.DeviceVM.StopIrVID();
             model.DeviceVM.StopHdVID();
 
-            int erro9 = MelvanoIrHelper.VSNET_ClientCleanup();
+            MelvanoIrHelper.VSNET_ClientCleanup();
             CamSearchHelper.CAMSEAR_Cleanup();
 
             model.SaveProfile();
@@ -633,8 +633,7 @@ namespace PCB_Client
                 this.Close();
             }
             MelvanoIrHelper.VSNET_ClientWaitTime(3, 1);
-            bool closearri = CamSearchHelper.CAMSEAR_Startup();
-            if (!closearri)
+            if (!CamSearchHelper.CAMSEAR_Startup())
             {
                 MessageBoxX.Info("Could not start up cam SDK", System.Windows.Application.Current.MainWindow);
                 this.Close();
@@ -665,20 +664,20 @@ namespace PCB_Client
                     // becomes C, A, B. An item whose file is missing is not put back, so it drops
                     // out of the rotation.
                     model.Advertisement1 = model.AdvertiseQueue.Dequeue();
-                    string strImageName1 = AppDomain.CurrentDomain.BaseDirectory + "Advertisment\\" +
+                    string strImagePath = AppDomain.CurrentDomain.BaseDirectory + "Advertisment\\" +
                                          model.Advertisement1.PictureName;
-                    if (System.IO.File.Exists(strImageName1))
+                    if (System.IO.File.Exists(strImagePath))
                     {
-                        gif1.Source = new System.Uri(strImageName1, UriKind.RelativeOrAbsolute);
+                        gif1.Source = new System.Uri(strImagePath, UriKind.RelativeOrAbsolute);
                         gif1.Play();
                         model.AdvertiseQueue.Enqueue(model.Advertisement1);
                     }
                     model.Advertisement2 = model.AdvertiseQueue.Dequeue();
-                    strImageName1 = AppDomain.CurrentDomain.BaseDirectory + "Advertisment\\" +
+                    strImagePath = AppDomain.CurrentDomain.BaseDirectory + "Advertisment\\" +
                                     model.Advertisement2.PictureName;
-                    if (System.IO.File.Exists(strImageName1))
+                    if (System.IO.File.Exists(strImagePath))
                     {
-                        gif2.Source = new System.Uri(strImageName1, UriKind.RelativeOrAbsolute);
+                        gif2.Source = new System.Uri(strImagePath, UriKind.RelativeOrAbsolute);
                         gif2.Play();
                         model.AdvertiseQueue.Enqueue(model.Advertisement2);
                     }
@@ -692,11 +691,11 @@ namespace PCB_Client
                 else if (model.AdvertiseQueue.Count == 1)
                 {
                     model.Advertisement1 = model.AdvertiseQueue.Dequeue();
-                    string strImageName1 = AppDomain.CurrentDomain.BaseDirectory + "Advertisment\\" +
+                    string strImagePath = AppDomain.CurrentDomain.BaseDirectory + "Advertisment\\" +
                     model.Advertisement1.PictureName;
-                    if (System.IO.File.Exists(strImageName1))
+                    if (System.IO.File.Exists(strImagePath))
                     {
-                        gif1.Source = new System.Uri(strImageName1, UriKind.RelativeOrAbsolute);
+                        gif1.Source = new System.Uri(strImagePath, UriKind.RelativeOrAbsolute);
                         gif1.Play();
                         model.AdvertiseQueue.Enqueue(model.Advertisement1);
                     }
@@ -1099,24 +1098,24 @@ namespace PCB_Client
                 if (model.AdvertiseQueue.Count > 2)
                 {
                     model.Advertisement1 = model.AdvertiseQueue.Dequeue();
-                    string strImageName1 = AppDomain.CurrentDomain.BaseDirectory + "Advertisment\\" +
+                    string strImagePath = AppDomain.CurrentDomain.BaseDirectory + "Advertisment\\" +
                                          model.Advertisement1.PictureName;
-                    if (System.IO.File.Exists(strImageName1))
+                    if (System.IO.File.Exists(strImagePath))
                     {
                         // The player is stopped before its Source changes, so the new file starts
                         // from the beginning.
                         gif1.Stop();
-                        gif1.Source = new System.Uri(strImageName1, UriKind.RelativeOrAbsolute);
+                        gif1.Source = new System.Uri(strImagePath, UriKind.RelativeOrAbsolute);
                         gif1.Play();
                         model.AdvertiseQueue.Enqueue(model.Advertisement1);
                     }
                     model.Advertisement2 = model.AdvertiseQueue.Dequeue();
-                    strImageName1 = AppDomain.CurrentDomain.BaseDirectory + "Advertisment\\" +
+                    strImagePath = AppDomain.CurrentDomain.BaseDirectory + "Advertisment\\" +
                                     model.Advertisement2.PictureName;
-                    if (System.IO.File.Exists(strImageName1))
+                    if (System.IO.File.Exists(strImagePath))
                     {
                         gif2.Stop();
-                        gif2.Source = new System.Uri(strImageName1, UriKind.RelativeOrAbsolute);
+                        gif2.Source = new System.Uri(strImagePath, UriKind.RelativeOrAbsolute);
                         gif2.Play();
                         model.AdvertiseQueue.Enqueue(model.Advertisement2);
                     }

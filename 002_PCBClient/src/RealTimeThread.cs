@@ -333,11 +333,11 @@ namespace PCB_Client
                 return;
             }
 
-            int flag = areaInfo.Type;
+            int regionType = areaInfo.Type;
             // Display units per grid sample, each axis with its own ratio.
-            double ratio = (double)imgwidth / (double)width;
-            double ratioY = (double)imgheight / (double)height;
-            switch (flag)
+            double ratio = imgwidth / width;
+            double ratioY = imgheight / height;
+            switch (regionType)
             {
                 case (int)RegionType.Rect: //矩形
                     areaInfo.Points.ForEach(pt =>

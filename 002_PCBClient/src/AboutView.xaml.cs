@@ -69,8 +69,7 @@ namespace PCB_Client
             }
             if (success)
             {
-                string version = info.m_version.pStrAPPVer;
-                VersionLabel.Text = version;
+                VersionLabel.Text = info.m_version.pStrAPPVer;
             }
             else
             {

@@ -72,8 +72,8 @@ namespace PCB_Client
             Process[] processes = Process.GetProcesses();
             // Counts every process named PCB_Client, this one included, so more than one means
             // another copy is running. A copy renamed on disk is not counted.
-            int num = processes.Where((Process p) => p.ProcessName.Equals("PCB_Client")).Count();
-            if (num > 1)
+            int instanceCount = processes.Where((Process p) => p.ProcessName.Equals("PCB_Client")).Count();
+            if (instanceCount > 1)
             {
                 MessageBox.Show("程序已打开", "", MessageBoxButton.OK, MessageBoxImage.Hand);
                 // Exits before the startup window is shown.

@@ -27,29 +27,29 @@ namespace PCB_Client
             obj.SetValue(ShowBorderProperty, value);
         }
 
-        static RoutedEventHandler ax;
+        static RoutedEventHandler loadedHandler;
 
         private static void OnShowBorderChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             Grid grid = d as Grid;
             if ((bool)e.OldValue)
             {
-                grid.Loaded -= ax;
+                grid.Loaded -= loadedHandler;
             }
             if ((bool)e.NewValue)
             {
                 // Wrapping waits until Loaded, when the children from markup exist. The one
-                // handler kept in ax serves every grid, so that it can be removed again.
-                grid.Loaded += ax = ax ?? new RoutedEventHandler((s, arg) =>
+                // handler kept in loadedHandler serves every grid, so that it can be removed again.
+                grid.Loaded += loadedHandler = loadedHandler ?? new RoutedEventHandler((s, arg) =>
                 {
                     // Only once: a grid is loaded again each time it is shown.
-                    ((Grid)s).Loaded -= ax;
-                    var col = ((Grid)s).Children;
-                    int count = col.Count;
+                    ((Grid)s).Loaded -= loadedHandler;
+                    var children = ((Grid)s).Children;
+                    int count = children.Count;
 
                     for (int i = 0; i < count; i++)
                     {
-                        FrameworkElement child = col[i] as FrameworkElement;
+                        FrameworkElement child = children[i] as FrameworkElement;
 
                         Border border = new Border() { BorderBrush = new SolidColorBrush(Colors.Gray), BorderThickness = new Thickness(1) };
 
@@ -68,9 +68,9 @@ namespace PCB_Client
 
                         // Removing and inserting at the same index keeps the child count and the
                         // order the same, so the loop bound stays valid.
-                        col.RemoveAt(i);
+                        children.RemoveAt(i);
                         border.Child = child;
-                        col.Insert(i, border);
+                        children.Insert(i, border);
                     }
                 });
             }

@@ -34,8 +34,8 @@ namespace PCB_Client
             string url = string.Empty;
             // This pattern accepts only four dotted decimal octets, so host names and extra spaces
             // are rejected before any connection attempt.
-            string password = "^([1-9]|0[1-9]|[1-9]\\d|1\\d\\d|2[0-1]\\d|22[0-3])\\.(\\d{1,2}|1\\d\\d|2[0-4]\\d|25[0-5])\\.(\\d{1,2}|1\\d\\d|2[0-4]\\d|25[0-5])\\.(\\d{1,2}|1\\d\\d|2[0-4]\\d|25[0-5])$";
-            if (!System.Text.RegularExpressions.Regex.IsMatch(this.urlTxt.Text, password))
+            string ipPattern = "^([1-9]|0[1-9]|[1-9]\\d|1\\d\\d|2[0-1]\\d|22[0-3])\\.(\\d{1,2}|1\\d\\d|2[0-4]\\d|25[0-5])\\.(\\d{1,2}|1\\d\\d|2[0-4]\\d|25[0-5])\\.(\\d{1,2}|1\\d\\d|2[0-4]\\d|25[0-5])$";
+            if (!System.Text.RegularExpressions.Regex.IsMatch(this.urlTxt.Text, ipPattern))
             {
                 if (App.Culture.Equals("en-US"))
                     MessageBoxX.Warning("The IP address format is not correct");
@@ -58,7 +58,6 @@ namespace PCB_Client
             url = this.urlTxt.Text;
             string deviceName = "video server";
             DeviceModel.GetLogin(out string userName, out string psw);
-            string servIP = url;
             ushort servPort;
             // The port here is only checked to fit a ushort (0 to 65535); the narrower range is
             // applied only when adding.
@@ -73,7 +72,7 @@ namespace PCB_Client
 
             // A return value greater than zero is the only result treated as "connected"; zero and
             // negative values both count as failure.
-            int ret = MelvanoIrHelper.VSNET_ClientMessageOpen(deviceName, servIP, userName, psw, servPort);
+            int ret = MelvanoIrHelper.VSNET_ClientMessageOpen(deviceName, url, userName, psw, servPort);
             if (ret > 0)
             {
                 MelvanoIrHelper.VSNET_ClientMessageClose(ret);
@@ -97,8 +96,8 @@ namespace PCB_Client
             if (cvm == null) { return; }
 
             DeviceModel device = new DeviceModel();
-            string password = "^([1-9]|0[1-9]|[1-9]\\d|1\\d\\d|2[0-1]\\d|22[0-3])\\.(\\d{1,2}|1\\d\\d|2[0-4]\\d|25[0-5])\\.(\\d{1,2}|1\\d\\d|2[0-4]\\d|25[0-5])\\.(\\d{1,2}|1\\d\\d|2[0-4]\\d|25[0-5])$";
-            if (!System.Text.RegularExpressions.Regex.IsMatch(this.urlTxt.Text, password))
+            string ipPattern = "^([1-9]|0[1-9]|[1-9]\\d|1\\d\\d|2[0-1]\\d|22[0-3])\\.(\\d{1,2}|1\\d\\d|2[0-4]\\d|25[0-5])\\.(\\d{1,2}|1\\d\\d|2[0-4]\\d|25[0-5])\\.(\\d{1,2}|1\\d\\d|2[0-4]\\d|25[0-5])$";
+            if (!System.Text.RegularExpressions.Regex.IsMatch(this.urlTxt.Text, ipPattern))
             {
                 if (App.Culture.Equals("en-US"))
                     MessageBoxX.Warning("The IP address format is not correct");
@@ -128,10 +127,10 @@ namespace PCB_Client
 
                 // Convert.ToInt16 throws for non-digits and for values beyond 32767, for example
                 // "70000", so both end in the catch with the same message.
-                short ports = Convert.ToInt16(this.portTxt.Text);
+                short port = Convert.ToInt16(this.portTxt.Text);
                 // Only ports 2998 to 11000 inclusive may be added, for example 3000 passes and
                 // 2000 is refused.
-                if (ports < 2998 || ports > 11000)
+                if (port < 2998 || port > 11000)
                 {
                     MessageBoxX.Warning("设备端口错误");
                     return;
@@ -162,8 +161,7 @@ namespace PCB_Client
                 device.Port = servPort;
                 // AddDevice decides whether the device is accepted; a false result gets the same
                 // message as a failed connection.
-                bool bRet = cvm.AddDevice(device);
-                if (bRet)
+                if (cvm.AddDevice(device))
                 {
                     if(App.Culture.Equals("en-US"))
                         MessageBoxX.Check("Device adding succeed");

@@ -30,8 +30,7 @@ namespace PCB_Client
                     break;
             }
 
-            BitmapSource bitmapsource = new BitmapImage(new Uri(ImagePath, UriKind.RelativeOrAbsolute));
-            return bitmapsource;
+            return new BitmapImage(new Uri(ImagePath, UriKind.RelativeOrAbsolute));
         }
 
         /// <summary>

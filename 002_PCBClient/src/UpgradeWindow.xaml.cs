@@ -20,11 +20,11 @@ namespace PCB_Client
 			InitializeComponent();
 			this.label.Content = txt;
 			// Fills the work area (the screen minus the taskbar) from the top-left corner.
-			var r = SystemParameters.WorkArea;
+			var workArea = SystemParameters.WorkArea;
 			this.Left = 0;
 			this.Top = 0;
-			this.Width = r.Width;
-			this.Height = r.Height;
+			this.Width = workArea.Width;
+			this.Height = workArea.Height;
 		}
 
 		public UpgradeWindow(string ip, ushort port, string filename)
@@ -34,11 +34,11 @@ namespace PCB_Client
 			this._port = port;
 			this._filename = filename;
 
-			var r = SystemParameters.WorkArea;
+			var workArea = SystemParameters.WorkArea;
 			this.Left = 0;
 			this.Top = 0;
-			this.Width = r.Width;
-			this.Height = r.Height;
+			this.Width = workArea.Width;
+			this.Height = workArea.Height;
 		}
 
 		private void OnLoaded(object sender, RoutedEventArgs e)

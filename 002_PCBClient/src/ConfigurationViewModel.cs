@@ -143,8 +143,7 @@ namespace PCB_Client
                 }
                
             }
-            var result = AddDevice(SelectedItem);
-            if (result)
+            if (AddDevice(SelectedItem))
             {
                 if (App.Culture.Equals("en-US"))
                 {

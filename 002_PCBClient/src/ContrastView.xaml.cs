@@ -169,11 +169,11 @@ namespace PCB_Client
             // pasted text that KeyDown never sees.
             if (tcs[0].AddedLength > 0)
             {
-                float num = 0;
+                float temperature = 0;
                 // 是符号不作判定
                 if (textBox.Text.IndexOf('-') != 0 || (textBox.Text.IndexOf('-') == 0 && textBox.Text.Length > 1))
                 {
-                    if (!float.TryParse(textBox.Text, out num))
+                    if (!float.TryParse(textBox.Text, out temperature))
                     {
                         // 只能输入实数
                         textBox.Text = textBox.Text.Remove(offset, tcs[0].AddedLength);
@@ -182,7 +182,7 @@ namespace PCB_Client
                     else
                     {
                         // 输入温度必须小于等于最高温-间隔值
-                        if (num > this.SLA_V.Maximum - this.SLA_V.IntervalValue)
+                        if (temperature > this.SLA_V.Maximum - this.SLA_V.IntervalValue)
                         {
                             textBox.Text = textBox.Text.Remove(offset, tcs[0].AddedLength);
                             textBox.Select(offset, 0);
@@ -200,17 +200,17 @@ namespace PCB_Client
         private void lowerText_TargetUpdated(object sender, DataTransferEventArgs e)
         {
             TextBox textBox = sender as TextBox;
-            float num = 0;
+            float temperature = 0;
             // Clamps a bound value into [Minimum, Maximum - IntervalValue]. For example, with
             // Minimum 0, Maximum 100 and IntervalValue 5, -3 becomes 0 and 97 becomes 95.
-            if (float.TryParse(textBox.Text, out num))
+            if (float.TryParse(textBox.Text, out temperature))
             {
                 // 温度改变，判断是否在max~min之间
-                if (num < this.SLA_V.Minimum)
+                if (temperature < this.SLA_V.Minimum)
                 {
                     textBox.Text = string.Format("{0}", this.SLA_V.Minimum);
                 }
-                else if (num > this.SLA_V.Maximum - this.SLA_V.IntervalValue)
+                else if (temperature > this.SLA_V.Maximum - this.SLA_V.IntervalValue)
                 {
                     Console.WriteLine(string.Format("{0}", this.SLA_V.Maximum - this.SLA_V.IntervalValue));
                     textBox.Text = string.Format("{0}", this.SLA_V.Maximum - this.SLA_V.IntervalValue);
@@ -268,11 +268,11 @@ namespace PCB_Client
             int offset = tcs[0].Offset;
             if (tcs[0].AddedLength > 0)
             {
-                float num = 0;
+                float temperature = 0;
                 //只允许输入数字和“-”
                 if (textBox.Text.IndexOf('-') != 0 || (textBox.Text.IndexOf('-') == 0 && textBox.Text.Length > 1))
                 {
-                    if (!float.TryParse(textBox.Text, out num))
+                    if (!float.TryParse(textBox.Text, out temperature))
                     {
                         textBox.Text = textBox.Text.Remove(offset, tcs[0].AddedLength);
                         textBox.Select(offset, 0);
@@ -280,7 +280,7 @@ namespace PCB_Client
                     else
                     {
                         // 输入温度必须小于等于最高温
-                        if (num > this.SLA_V.Maximum)
+                        if (temperature > this.SLA_V.Maximum)
                         {
                             textBox.Text = textBox.Text.Remove(offset, tcs[0].AddedLength);
                             textBox.Select(offset, 0);
@@ -298,17 +298,17 @@ namespace PCB_Client
         private void upperText_TargetUpdated(object sender, DataTransferEventArgs e)
         {
             TextBox textBox = sender as TextBox;
-            float num = 0;
+            float temperature = 0;
             // Clamps a bound value into [Minimum + IntervalValue, Maximum]. For example, with
             // Minimum 0, Maximum 100 and IntervalValue 5, 2 becomes 5 and 120 becomes 100.
-            if (float.TryParse(textBox.Text, out num))
+            if (float.TryParse(textBox.Text, out temperature))
             {
                 // 温度改变，判断是否在max~min之间
-                if (num > this.SLA_V.Maximum)
+                if (temperature > this.SLA_V.Maximum)
                 {
                     textBox.Text = string.Format("{0}", this.SLA_V.Maximum);
                 }
-                else if (num < this.SLA_V.Minimum + this.SLA_V.IntervalValue)
+                else if (temperature < this.SLA_V.Minimum + this.SLA_V.IntervalValue)
                 {
                     textBox.Text = string.Format("{0}", this.SLA_V.Minimum + this.SLA_V.IntervalValue);
                 }

@@ -70,11 +70,9 @@ namespace PCB_Client
             // outside the image.
             pointlabel.Visibility = Visibility.Visible;
 
-            Point pt;
             double x, y;
 
-            pt = e.GetPosition(InfraredGrid);
-            x = pt.X;
+            x = e.GetPosition(InfraredGrid).X;
             y = e.GetPosition(InfraredGrid).Y;
 
             // With Stretch="None" a grid position is read as an image pixel; past the last pixel,
@@ -118,11 +116,9 @@ namespace PCB_Client
             MainViewModel mainViewModel = this.DataContext as MainViewModel;
             if (mainViewModel == null) return;
 
-            Point pt;
             double x, y;
 
-            pt = e.GetPosition(InfraredGrid);
-            x = pt.X;
+            x = e.GetPosition(InfraredGrid).X;
             y = e.GetPosition(InfraredGrid).Y;
 
             if (x > mainViewModel.DeviceVM.IrImgWidth - 1 || y > mainViewModel.DeviceVM.IrImgHeight - 1)
@@ -229,26 +225,26 @@ namespace PCB_Client
         {
             // Only the first entry of e.Changes is checked, and only insertions; deletions always
             // pass.
-            TextBox sectorL = sender as TextBox;
+            TextBox senderTextBox = sender as TextBox;
 
-            TextChange[] rec = new TextChange[e.Changes.Count];
-            e.Changes.CopyTo(rec, 0);
+            TextChange[] changes = new TextChange[e.Changes.Count];
+            e.Changes.CopyTo(changes, 0);
 
-            int offset = rec[0].Offset;
+            int offset = changes[0].Offset;
 
-            if (rec[0].AddedLength > 0)
+            if (changes[0].AddedLength > 0)
             {
                 float value = 0;
                 // A text of just "-" is left alone so a negative number can be started. Accepted
                 // range is Minimum to Maximum - IntervalValue; with 0, 100 and 5 that is 0 to 95.
-                if (sectorL.Text.IndexOf('-') != 0 || (sectorL.Text.IndexOf('-') == 0 && sectorL.Text.Length > 1))
+                if (senderTextBox.Text.IndexOf('-') != 0 || (senderTextBox.Text.IndexOf('-') == 0 && senderTextBox.Text.Length > 1))
                 {
-                    if (!float.TryParse(sectorL.Text, out value))
+                    if (!float.TryParse(senderTextBox.Text, out value))
                     {
                         // Undo the insertion and return the caret to its offset; every partial
                         // entry must already parse and lie in range.
-                        sectorL.Text = sectorL.Text.Remove(offset, rec[0].AddedLength);
-                        sectorL.Select(offset, 0);
+                        senderTextBox.Text = senderTextBox.Text.Remove(offset, changes[0].AddedLength);
+                        senderTextBox.Select(offset, 0);
                         return;
                     }
                     else
@@ -258,14 +254,14 @@ namespace PCB_Client
                         // a negative one is undone here; the TargetUpdated handlers clamp the rest.
                         if (value < SLA_V.Minimum && value < 0)
                         {
-                            sectorL.Text = sectorL.Text.Remove(offset, rec[0].AddedLength);
-                            sectorL.Select(offset, 0);
+                            senderTextBox.Text = senderTextBox.Text.Remove(offset, changes[0].AddedLength);
+                            senderTextBox.Select(offset, 0);
                             return;
                         }
                         else if (value > SLA_V.Maximum - SLA_V.IntervalValue)
                         {
-                            sectorL.Text = sectorL.Text.Remove(offset, rec[0].AddedLength);
-                            sectorL.Select(offset, 0);
+                            senderTextBox.Text = senderTextBox.Text.Remove(offset, changes[0].AddedLength);
+                            senderTextBox.Select(offset, 0);
                             return;
                         }
                     }
@@ -278,20 +274,20 @@ namespace PCB_Client
         {
             // Clamps to the nearest limit instead of undoing; text that does not parse is left
             // unchanged.
-            TextBox sectorL = sender as TextBox;
+            TextBox senderTextBox = sender as TextBox;
             float value = 0;
-            if (float.TryParse(sectorL.Text, out value))
+            if (float.TryParse(senderTextBox.Text, out value))
             {
                 //全局温度的上下边界进行判断
                 if (value < SLA_V.Minimum)
                 {
                     // Setting Text raises TextChanged again, and the clamped value passes its
                     // checks.
-                    sectorL.Text = string.Format("{0}", SLA_V.Minimum);
+                    senderTextBox.Text = string.Format("{0}", SLA_V.Minimum);
                 }
                 else if (value > SLA_V.Maximum - SLA_V.IntervalValue)
                 {
-                    sectorL.Text = string.Format("{0}", SLA_V.Maximum - SLA_V.IntervalValue);
+                    senderTextBox.Text = string.Format("{0}", SLA_V.Maximum - SLA_V.IntervalValue);
                 }
             }
         }
@@ -330,22 +326,22 @@ namespace PCB_Client
 
             // Same checks as lowerText_TextChanged over Minimum + IntervalValue to Maximum; with
             // 0, 100 and 5 that is 5 to 100, and a first "1" stays so that "10" can be typed.
-            TextBox sectorU = sender as TextBox;
+            TextBox senderTextBox = sender as TextBox;
 
-            TextChange[] rec = new TextChange[e.Changes.Count];
-            e.Changes.CopyTo(rec, 0);
+            TextChange[] changes = new TextChange[e.Changes.Count];
+            e.Changes.CopyTo(changes, 0);
 
-            int offset = rec[0].Offset;
+            int offset = changes[0].Offset;
 
-            if (rec[0].AddedLength > 0)
+            if (changes[0].AddedLength > 0)
             {
                 float value = 0;
-                if (sectorU.Text.IndexOf('-') != 0 || (sectorU.Text.IndexOf('-') == 0 && sectorU.Text.Length > 1))
+                if (senderTextBox.Text.IndexOf('-') != 0 || (senderTextBox.Text.IndexOf('-') == 0 && senderTextBox.Text.Length > 1))
                 {
-                    if (!float.TryParse(sectorU.Text, out value))
+                    if (!float.TryParse(senderTextBox.Text, out value))
                     {
-                        sectorU.Text = sectorU.Text.Remove(offset, rec[0].AddedLength);
-                        sectorU.Select(offset, 0);
+                        senderTextBox.Text = senderTextBox.Text.Remove(offset, changes[0].AddedLength);
+                        senderTextBox.Select(offset, 0);
                         return;
                     }
                     else
@@ -353,14 +349,14 @@ namespace PCB_Client
                         //全局温度的上下边界进行判断
                         if (value > SLA_V.Maximum)
                         {
-                            sectorU.Text = sectorU.Text.Remove(offset, rec[0].AddedLength);
-                            sectorU.Select(offset, 0);
+                            senderTextBox.Text = senderTextBox.Text.Remove(offset, changes[0].AddedLength);
+                            senderTextBox.Select(offset, 0);
                             return;
                         }
                         else if (value < SLA_V.Minimum + SLA_V.IntervalValue && value < 0)
                         {
-                            sectorU.Text = sectorU.Text.Remove(offset, rec[0].AddedLength);
-                            sectorU.Select(offset, 0);
+                            senderTextBox.Text = senderTextBox.Text.Remove(offset, changes[0].AddedLength);
+                            senderTextBox.Select(offset, 0);
                             return;
                         }
                     }
@@ -373,18 +369,18 @@ namespace PCB_Client
         {
             // Same clamping as lowerText_TargetUpdated, to the range Minimum + IntervalValue
             // through Maximum.
-            TextBox sectorU = sender as TextBox;
+            TextBox senderTextBox = sender as TextBox;
             float value = 0;
-            if (float.TryParse(sectorU.Text, out value))
+            if (float.TryParse(senderTextBox.Text, out value))
             {
                 //全局温度的上下边界进行判断
                 if (value > SLA_V.Maximum)
                 {
-                    sectorU.Text = string.Format("{0}", SLA_V.Maximum);
+                    senderTextBox.Text = string.Format("{0}", SLA_V.Maximum);
                 }
                 else if (value < SLA_V.Minimum + SLA_V.IntervalValue)
                 {
-                    sectorU.Text = string.Format("{0}", SLA_V.Minimum + SLA_V.IntervalValue);
+                    senderTextBox.Text = string.Format("{0}", SLA_V.Minimum + SLA_V.IntervalValue);
                 }
             }
         }

@@ -59,9 +59,9 @@ namespace PCB_Client
                 // FirstOrDefault yields null when the file has no StorageSetting element, so the
                 // next line throws and the catch below blanks both storage fields; a missing Size
                 // or Path child throws the same way.
-                var lsize = settings.FirstOrDefault();
-                this.SizeTextBox.Text = lsize.Size;
-                this.PathTextBox.Text = lsize.Path;
+                var setting = settings.FirstOrDefault();
+                this.SizeTextBox.Text = setting.Size;
+                this.PathTextBox.Text = setting.Path;
                 if (string.IsNullOrEmpty(this.PathTextBox.Text))
                 {
                     string[] alldrivers = System.IO.Directory.GetLogicalDrives(); //获得所有可用磁盘
@@ -243,7 +243,7 @@ namespace PCB_Client
 
             DeviceModel.GetLogin(out string user, out string psw);
             string m_sername = "video server";
-            string m = "";
+            string connectIp = "";
             // 3000 is used as the port unless the device reported a nonzero port of its own. The
             // name falls back the same way to "video server".
             ushort wserport = 3000;
@@ -255,13 +255,13 @@ namespace PCB_Client
             // used only when no address has been read yet.
             if (info.m_serverip != null)
             {
-                m = info.m_serverip;
+                connectIp = info.m_serverip;
             }
             else
             {
-                m = urlTxt.Text;
+                connectIp = urlTxt.Text;
             }
-            int ret = MelvanoIrHelper.VSNET_ClientMessageOpen(m_sername, m, user, psw, wserport);
+            int ret = MelvanoIrHelper.VSNET_ClientMessageOpen(m_sername, connectIp, user, psw, wserport);
             if (ret < 0)
             {
                 if (App.Culture.Equals("en-US"))
@@ -315,10 +315,10 @@ namespace PCB_Client
                     model.Port = wserport;
                     // The device is added again under its new address and the saved port, because
                     // the restart drops the old connection.
-                    bool ress = viewModel.AddDevice(model);
+                    bool added = viewModel.AddDevice(model);
 
                     //发送执行结果
-                    win.Result = ress;
+                    win.Result = added;
                     GalaSoft.MvvmLight.Messaging.Messenger.Default.Send<object>(null, NotificationMsg.RestartDevice);
                 }
                 else
@@ -389,14 +389,14 @@ namespace PCB_Client
                     IntPtr MainProcessFinishHandel = MelvanoIrHelper.CreateEvent(IntPtr.Zero, false, false, null);
 
                     //调用升级设备接口
-                    IntPtr intPtr = MelvanoIrHelper.VSNET_ClientUpdateStart(info.m_serverip, user, psw, dlg.FileName, MainProcessFinishHandel, 3000, string.Empty);
+                    IntPtr updateHandle = MelvanoIrHelper.VSNET_ClientUpdateStart(info.m_serverip, user, psw, dlg.FileName, MainProcessFinishHandel, 3000, string.Empty);
                     // A zero handle means the update did not start. In that case a false result
                     // is sent with UpgradeResult, which closes the wait window and shows the error.
-                    if (intPtr != IntPtr.Zero)
+                    if (updateHandle != IntPtr.Zero)
                     {
                         //有升级否则直接返回
                         MelvanoIrHelper.WaitForSingleObject(MainProcessFinishHandel, 30000);
-                        int result = MelvanoIrHelper.VSNET_ClientUpdateStop(intPtr);
+                        int result = MelvanoIrHelper.VSNET_ClientUpdateStop(updateHandle);
                         // win.Result is set through the dispatcher because win belongs to the UI
                         // thread.
                         Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
@@ -548,8 +548,7 @@ namespace PCB_Client
             {
                 folderbrowser.Description = "请选择存放文件的目录";
             }
-            System.Windows.Forms.DialogResult messageBoxResult = folderbrowser.ShowDialog();
-            if (messageBoxResult == System.Windows.Forms.DialogResult.Cancel)
+            if (folderbrowser.ShowDialog() == System.Windows.Forms.DialogResult.Cancel)
             {
                 return;
             }
@@ -738,7 +737,7 @@ namespace PCB_Client
         /// <returns></returns>
         private double GetHardDiskFreeSpace(string str_HardDiskName)
         {
-            double totalSize = -1;
+            double freeSize = -1;
 
             str_HardDiskName = str_HardDiskName + ":\\";
 
@@ -750,14 +749,14 @@ namespace PCB_Client
                     // Free space is converted to gigabytes. For example, 5368709120 bytes divided
                     // by 1073741824 is 5.00. A drive that is not ready is skipped, as TotalFreeSpace
                     // throws for it.
-                    totalSize = (drive.TotalFreeSpace * 1.0) / (1024 * 1024 * 1024);//磁盘的剩余可用空间 
+                    freeSize = (drive.TotalFreeSpace * 1.0) / (1024 * 1024 * 1024);//磁盘的剩余可用空间 
 
                     break;
                 }
 
             }
 
-            return totalSize;
+            return freeSize;
         }
     }
 }

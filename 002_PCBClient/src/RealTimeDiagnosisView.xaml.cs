@@ -124,37 +124,37 @@ namespace PCB_Client
                 return;
             }
             pointlabel.Visibility = Visibility.Visible;
-            double massX;
-            double massY;
-            massX = e.GetPosition(this.InfraredGrid).X;
-            massY = e.GetPosition(this.InfraredGrid).Y;
+            double pointX;
+            double pointY;
+            pointX = e.GetPosition(this.InfraredGrid).X;
+            pointY = e.GetPosition(this.InfraredGrid).Y;
 
             // Ignore points beyond the infrared image size. The grid can be larger than the image
             // because the image is not stretched.
-            if (massX > datacontext.DeviceVM.IrImgWidth - 1 || massY > datacontext.DeviceVM.IrImgHeight - 1)
+            if (pointX > datacontext.DeviceVM.IrImgWidth - 1 || pointY > datacontext.DeviceVM.IrImgHeight - 1)
             {
                 return;
             }
-            datacontext.DeviceVM.Point2Temperature(massX, massY);
+            datacontext.DeviceVM.Point2Temperature(pointX, pointY);
             // Place the label one pixel off the cursor. It flips to the left near the right edge
             // and above when there is room, so it never covers the measured pixel.
-            if (massX > InfraredGrid.ActualWidth - pointlabel.ActualWidth)
+            if (pointX > InfraredGrid.ActualWidth - pointlabel.ActualWidth)
             {
-                massX = massX - (pointlabel.ActualWidth + 1);
+                pointX = pointX - (pointlabel.ActualWidth + 1);
             }
             else
             {
-                massX = massX + 1;
+                pointX = pointX + 1;
             }
-            if (massY > pointlabel.ActualHeight)
+            if (pointY > pointlabel.ActualHeight)
             {
-                massY = massY - (pointlabel.ActualHeight + 1);
+                pointY = pointY - (pointlabel.ActualHeight + 1);
             }
             else
             {
-                massY = massY + 1;
+                pointY = pointY + 1;
             }
-            pointlabel.Margin = new Thickness(massX, massY, 0, 0);
+            pointlabel.Margin = new Thickness(pointX, pointY, 0, 0);
         }
         /// <summary>
         /// 鼠标在图片区域移动事件，显示标示框
@@ -166,12 +166,12 @@ namespace PCB_Client
             {
                 return;
             }
-            double massX;
-            double massY;
-            massX = e.GetPosition(this.InfraredGrid).X;
-            massY = e.GetPosition(this.InfraredGrid).Y;
+            double pointX;
+            double pointY;
+            pointX = e.GetPosition(this.InfraredGrid).X;
+            pointY = e.GetPosition(this.InfraredGrid).Y;
 
-            if (massX > datacontext.DeviceVM.IrImgWidth - 1 || massY > datacontext.DeviceVM.IrImgHeight - 1)
+            if (pointX > datacontext.DeviceVM.IrImgWidth - 1 || pointY > datacontext.DeviceVM.IrImgHeight - 1)
             {
                 return;
             }
@@ -179,35 +179,35 @@ namespace PCB_Client
             {
                 pointlabel.Visibility = Visibility.Visible;
             }
-            datacontext.DeviceVM.Point2Temperature(massX, massY);
-            if (massX > InfraredGrid.ActualWidth - pointlabel.ActualWidth)
+            datacontext.DeviceVM.Point2Temperature(pointX, pointY);
+            if (pointX > InfraredGrid.ActualWidth - pointlabel.ActualWidth)
             {
-                massX = massX - (pointlabel.ActualWidth + 1);
+                pointX = pointX - (pointlabel.ActualWidth + 1);
             }
             else
             {
-                massX = massX + 1;
+                pointX = pointX + 1;
                 // The move handler also clamps the label inside the grid horizontally and to the
                 // top, which the enter handler does not do.
-                if (massX + pointlabel.ActualWidth >= InfraredGrid.ActualWidth)
+                if (pointX + pointlabel.ActualWidth >= InfraredGrid.ActualWidth)
                 {
-                    massX = InfraredGrid.ActualWidth - pointlabel.ActualWidth;
+                    pointX = InfraredGrid.ActualWidth - pointlabel.ActualWidth;
                 }
 
             }
-            if (massY > pointlabel.ActualHeight)
+            if (pointY > pointlabel.ActualHeight)
             {
-                massY = massY - (pointlabel.ActualHeight + 1);
-                if (massY < 0)
+                pointY = pointY - (pointlabel.ActualHeight + 1);
+                if (pointY < 0)
                 {
-                    massY = 0;
+                    pointY = 0;
                 }
             }
             else
             {
-                massY = massY + 1;
+                pointY = pointY + 1;
             }
-            pointlabel.Margin = new Thickness(massX, massY, 0, 0);
+            pointlabel.Margin = new Thickness(pointX, pointY, 0, 0);
         }
         /// <summary>
         /// 鼠标离开图片区域事件，隐藏标示框
@@ -396,7 +396,7 @@ namespace PCB_Client
 
         double mouseX;
         double mouseY;
-        bool mouseFlag;
+        bool isDragging;
         // The drag (cur133) and zoomed (cur132) cursors, made once and reused.
         System.Windows.Forms.Cursor dragCursor;
         System.Windows.Forms.Cursor zoomCursor;
@@ -436,8 +436,8 @@ namespace PCB_Client
                     Point targetPoint = VisibleLightGrid.PointFromScreen(new Point(screenPt.X, screenPt.Y));
                     mouseX = targetPoint.X;
                     mouseY = targetPoint.Y;
-                    // If coordinate conversion fails, mouseFlag stays false and no pan starts.
-                    mouseFlag = true;
+                    // If coordinate conversion fails, isDragging stays false and no pan starts.
+                    isDragging = true;
                 }
                 catch (Exception)
                 {
@@ -452,7 +452,7 @@ namespace PCB_Client
             {
                 return;
             }
-            if (mouseFlag)
+            if (isDragging)
             {
                 VisibleLightWnd.Focus();
                 try
@@ -525,9 +525,9 @@ namespace PCB_Client
 
             if (e.Button == System.Windows.Forms.MouseButtons.Left)
             {
-                if (mouseFlag)
+                if (isDragging)
                 {
-                    mouseFlag = false;
+                    isDragging = false;
                 }
                 // After a drag, show the pan cursor only while zoomed.
                 if (datacontext.DeviceVM.Device.ZoomValue > 0)    //放大状态下才需要拖动鼠标移动成二次放大图像
@@ -609,7 +609,7 @@ namespace PCB_Client
             VisibleLightWnd.Cursor = null;
             // Leaving the picture ends any drag, so a button released outside does not leave
             // panning active.
-            mouseFlag = false;
+            isDragging = false;
         }
 
         private void zoomSlider_ValueChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<double> e)

@@ -27,7 +27,7 @@ namespace PCB_Client
         /// True only between a left-button press while zoomed and the release or leave; MouseMove
         /// pans only while it is set.
         /// </summary>
-        private bool mouseFlag;
+        private bool isDragging;
 
         /// <summary>
         /// The drag (cur133) and zoomed (cur132) cursors, made once and reused.
@@ -113,7 +113,7 @@ namespace PCB_Client
                     Point mousePoint = VisibleLightGrid.PointFromScreen(new Point(pointToScreen.X, pointToScreen.Y));
                     mouseX = mousePoint.X;
                     mouseY = mousePoint.Y;
-                    mouseFlag = true;
+                    isDragging = true;
                 }
                 catch (Exception)
                 {
@@ -130,7 +130,7 @@ namespace PCB_Client
             {
                 return;
             }
-            if (mouseFlag)
+            if (isDragging)
             {
                 VisibleLightWnd.Focus();
                 try
@@ -200,9 +200,9 @@ namespace PCB_Client
             }
             if (e.Button == System.Windows.Forms.MouseButtons.Left)
             {
-                if (mouseFlag)
+                if (isDragging)
                 {
-                    mouseFlag = false;
+                    isDragging = false;
                 }
                 // After the drag ends, the cursor shows whether the view is still zoomed.
                 if (vm.DeviceVM.Device.ZoomValue > 0)
@@ -279,7 +279,7 @@ namespace PCB_Client
             // window cannot leave panning on.
             this.Focus();
             VisibleLightWnd.Cursor = null;
-            mouseFlag = false;
+            isDragging = false;
         }
 
         /// <summary>
